@@ -1,0 +1,115 @@
+using System.Threading;
+
+namespace Dorvodor.USBLink2.GUI {
+	internal class ApplicationEvents {
+		private static WaitOrTimerCallback closeCallback;
+		private static WaitOrTimerCallback showCallback;
+
+		private static RegisteredWaitHandle closeRegistered;
+		private static RegisteredWaitHandle showRegistered;
+
+		private static EventWaitHandle showEvent;
+		private static EventWaitHandle closeEvent;
+
+		private static System.Collections.Generic.List<ApplicationEventHandler> closeHandlers;
+		private static System.Collections.Generic.List<ApplicationEventHandler> showHandlers;
+
+		static ApplicationEvents() {
+			bool createdNew;
+			System.Security.Principal.SecurityIdentifier identifier;
+			System.Security.AccessControl.EventWaitHandleSecurity security;
+			System.Security.AccessControl.EventWaitHandleAccessRule rule;
+
+			closeCallback = new WaitOrTimerCallback(CloseCallback);
+			showCallback = new WaitOrTimerCallback(ShowCallback);
+
+			identifier = new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null);
+			security = new System.Security.AccessControl.EventWaitHandleSecurity();
+			rule = new System.Security.AccessControl.EventWaitHandleAccessRule(identifier, System.Security.AccessControl.EventWaitHandleRights.FullControl, System.Security.AccessControl.AccessControlType.Allow);
+
+			security.AddAccessRule(rule);
+			closeEvent = new EventWaitHandle(false, EventResetMode.AutoReset, "INLINE7 EXPLORER CLOSE", out createdNew, security);
+			showEvent = new EventWaitHandle(false, EventResetMode.AutoReset, "INLINE7 EXPLORER SHOW", out createdNew, security);
+		}
+
+		public static event ApplicationEventHandler Close {
+			add {
+				if (closeHandlers == null) {
+					closeHandlers = new System.Collections.Generic.List<ApplicationEventHandler>();
+				}
+
+				closeHandlers.Add(value);
+
+				if (closeRegistered == null) {
+					closeRegistered = ThreadPool.RegisterWaitForSingleObject(closeEvent, closeCallback, null, Timeout.Infinite, false);
+				}
+			}
+			remove {
+				if (closeHandlers != null) {
+					closeHandlers.Remove(value);
+
+					if (closeHandlers.Count == 0 && closeRegistered != null) {
+						closeRegistered.Unregister(null);
+						closeRegistered = null;
+					}
+				}
+			}
+		}
+
+		public static event ApplicationEventHandler Show {
+			add {
+				if (showHandlers == null) {
+					showHandlers = new System.Collections.Generic.List<ApplicationEventHandler>();
+				}
+
+				showHandlers.Add(value);
+
+				if (showRegistered == null) {
+					showRegistered = ThreadPool.RegisterWaitForSingleObject(showEvent, showCallback, null, Timeout.Infinite, false);
+				}
+			}
+			remove {
+				if (showHandlers != null) {
+					showHandlers.Remove(value);
+
+					if (showHandlers.Count == 0 && showRegistered != null) {
+						showRegistered.Unregister(null);
+						showRegistered = null;
+					}
+				}
+			}
+		}
+
+		public static void SetCloseEvent() {
+			closeEvent.Set();
+		}
+
+		public static void SetShowEvent() {
+			showEvent.Set();
+		}
+
+		private static void CloseCallback(object state, bool timedOut) {
+			if (!timedOut) {
+				OnClose();
+			}
+		}
+
+		private static void ShowCallback(object state, bool timedOut) {
+			if (!timedOut) {
+				OnShow();
+			}
+		}
+
+		private static void OnClose() {
+			foreach (ApplicationEventHandler handler in closeHandlers) {
+				handler();
+			}
+		}
+
+		private static void OnShow() {
+			foreach (ApplicationEventHandler handler in showHandlers) {
+				handler();
+			}
+		}
+	}
+}
