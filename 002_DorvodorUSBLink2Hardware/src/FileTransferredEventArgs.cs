@@ -23,6 +23,12 @@ namespace Dorvodor.USBLink2.Hardware
 			this.state = AsyncState.None;
 		}
 
+		public FileTransferredEventArgs(long fileLength, long bytesTransferred)
+		{
+			this.fileLength = fileLength;
+			this.bytesTransferred = bytesTransferred;
+		}
+
 		/// <summary>
 		/// Progress report. Negative counts throw, but bytes transferred are not checked against
 		/// the file length.
@@ -67,6 +73,16 @@ namespace Dorvodor.USBLink2.Hardware
 		public AsyncState State
 		{
 			get { return state; }
+		}
+
+		public bool TransferComplete
+		{
+			get
+			{
+				// This is true once every byte has been acknowledged. For an empty file no events
+				// are raised.
+				return (bytesTransferred == fileLength);
+			}
 		}
 	}
 }

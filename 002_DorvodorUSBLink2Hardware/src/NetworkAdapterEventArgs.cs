@@ -8,6 +8,18 @@ namespace Dorvodor.USBLink2.Hardware
 	public class NetworkAdapterEventArgs : EventArgs
 	{
 		private NetworkAdapterStatus networkAdapterStatus;
+		private NetworkAdapter networkAdapter;
+
+		public NetworkAdapterEventArgs(NetworkAdapter networkAdapter, NetworkAdapterStatus networkAdapterStatus)
+		{
+			this.networkAdapter = networkAdapter;
+			this.networkAdapterStatus = networkAdapterStatus;
+		}
+
+		public NetworkAdapter NetworkAdapter
+		{
+			get { return networkAdapter; }
+		}
 
 		public NetworkAdapterStatus NetworkAdapterStatus
 		{

@@ -1288,45 +1288,4 @@ namespace Dorvodor.USBLink2.Hardware
         }
         #endregion
     }
-
-    /// <summary>
-    /// File Transfer event args
-    /// </summary>
-    public class FileTransferredEventArgs : EventArgs
-    {
-        private long fileLength;
-        private long bytesTransferred;
-
-        public FileTransferredEventArgs(long fileLength, long bytesTransferred)
-        {
-            this.fileLength = fileLength;
-            this.bytesTransferred = bytesTransferred;
-        }
-
-        public long FileLength
-        {
-            get
-            {
-                return fileLength;
-            }
-        }
-
-        public long BytesTransferred
-        {
-            get
-            {
-                return bytesTransferred;
-            }
-        }
-
-        public bool TransferComplete
-        {
-            get
-            {
-                // This is true once every byte has been acknowledged. For an empty file no events
-                // are raised.
-                return (bytesTransferred == fileLength);
-            }
-        }
-    }
 }

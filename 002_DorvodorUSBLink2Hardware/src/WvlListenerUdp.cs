@@ -9,11 +9,6 @@ using System.Windows.Forms;
 namespace Dorvodor.USBLink2.Hardware
 {
 	/// <summary>
-	/// The delegate for the WvlBeaconReceived event.
-	/// </summary>
-	public delegate void WvlBeaconReceivedEventHandler(object sender, WvlBeaconReceivedEventArgs e);
-
-	/// <summary>
 	/// Listens on UDP for adapter beacons, keeps a dictionary keyed by serial number, and raises a
 	/// timeout once an adapter has gone 10 s without a beacon.
 	/// </summary>

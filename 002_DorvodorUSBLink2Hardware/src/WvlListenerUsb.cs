@@ -5,8 +5,6 @@ using System.Threading;
 
 namespace Dorvodor.USBLink2.Hardware
 {
-	public delegate void DeviceAttachedEventHandler(object sender, DeviceAttachedEventArgs e);
-
 	/// <summary>
 	/// Watches one RP1210 client for a USB-Link 2 being plugged in or removed, and raises attached,
 	/// detached and settings-change events. Start must run before StartBroadcastListener is set,
@@ -440,35 +438,5 @@ namespace Dorvodor.USBLink2.Hardware
 			}
 		}
 		#endregion Private Methods
-	}
-
-	/// <summary>
-	/// Carries the UsbDevice that an attach, detach or settings-change event refers to.
-	/// </summary>
-	public class DeviceAttachedEventArgs : EventArgs
-	{
-		#region Private Fields
-
-		private UsbDevice device;
-
-		#endregion Private Fields
-
-		#region Public Constructors
-
-		public DeviceAttachedEventArgs(UsbDevice device)
-		{
-			this.device = device;
-		}
-
-		#endregion Public Constructors
-
-		#region Public Properties
-
-		public UsbDevice Wvl
-		{
-			get { return device; }
-		}
-
-		#endregion Public Properties
 	}
 }

@@ -1,0 +1,14 @@
+namespace Dorvodor.USBLink2.Hardware
+{
+	/// <summary>
+	/// State of an asynchronous transfer reported through FileTransferredEventArgs.
+	/// </summary>
+	public enum AsyncState
+	{
+		None,
+		Running,
+		Completed,
+		Cancelled,
+		Failed
+	}
+}
