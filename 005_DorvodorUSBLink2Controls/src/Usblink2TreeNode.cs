@@ -114,66 +114,66 @@ namespace Dorvodor.USBLink2.Controls
             // Image indexes refer to the owning TreeView's ImageList; 6 is the plain child icon
             // and 7, used in UpdateChildNodes, the alert icon.
             var icon = 6;
-            nodeSerialNumber = Nodes.Add(Strings.SerialNumber, Strings.SerialNumber + ": " + usblink2Info.SerialNumber.Trim(), icon, icon);
-            nodeFirmwareVersion = Nodes.Add(Strings.FirmwareVersion, Strings.FirmwareVersion + ": " + usblink2Info.FirmwareVersion, icon, icon);            
+            nodeSerialNumber = Nodes.Add(Strings.SerialNumber, Strings.SerialNumber + " " + usblink2Info.SerialNumber.Trim(), icon, icon);
+            nodeFirmwareVersion = Nodes.Add(Strings.FirmwareVersion, Strings.FirmwareVersion + " " + usblink2Info.FirmwareVersion, icon, icon);            
             // Which child nodes exist is fixed here by DeviceType; UpdateChildNodes dereferences
             // only the Wifi set for Wifi units and only the Bluetooth set for Bluetooth units, so
             // a later DeviceType change can hit a null field.
-            if (info.DeviceType == Usblink2DeviceType.Bluetooth)
+            if (info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
             {
                 var discoveryText = usblink2Info.DiscoveryEnabled ? Strings.DiscoveryEnabled : Strings.DiscoveryDisabled;
-                nodeMacAddress = Nodes.Add(Strings.MacAddress, Strings.MacAddress + ": " + usblink2Info.BTMacAddress, icon, icon);
-                nodeDiscovery = Nodes.Add(Strings.Discovery, Strings.Discovery + ": " + discoveryText, icon, icon);
+                nodeMacAddress = Nodes.Add(Strings.MacAddress, Strings.MacAddress + " " + usblink2Info.BTMacAddress, icon, icon);
+                nodeDiscovery = Nodes.Add(Strings.Discovery, Strings.Discovery + " " + discoveryText, icon, icon);
             }
             else
             {
-                nodeConnectionType = Nodes.Add(Strings.ConnectionType, Strings.ConnectionType + ": " + usblink2Info.ConnectionType, icon, icon);
-                nodeMacAddress = Nodes.Add(Strings.MacAddress, Strings.MacAddress + ": " + usblink2Info.MacAddress, icon, icon);
+                nodeConnectionType = Nodes.Add(Strings.ConnectionType, Strings.ConnectionType + " " + usblink2Info.ConnectionType, icon, icon);
+                nodeMacAddress = Nodes.Add(Strings.MacAddress, Strings.MacAddress + " " + usblink2Info.MacAddress, icon, icon);
 
                 // MicroAP mode shows the unit's own access point values instead of the station
                 // values, here and in the next three branches.
                 if (usblink2Info.OperatingMode == OperatingMode.MicroAP)
                 {
-                    nodeIpAddress = Nodes.Add(Strings.IPAddress, Strings.IPAddress + ": " + usblink2Info.IPAddressMicroAP, icon, icon);
+                    nodeIpAddress = Nodes.Add(Strings.IPAddress, Strings.IPAddress + " " + usblink2Info.IPAddressMicroAP, icon, icon);
                 }
                 else
                 {
-                    nodeIpAddress = Nodes.Add(Strings.IPAddress, Strings.IPAddress + ": " + usblink2Info.IPAddress, icon, icon);
+                    nodeIpAddress = Nodes.Add(Strings.IPAddress, Strings.IPAddress + " " + usblink2Info.IPAddress, icon, icon);
                 }
-                nodeSubnetMask = Nodes.Add(Strings.SubnetMask, Strings.SubnetMask + ": " + usblink2Info.SubnetMask, icon, icon);
+                nodeSubnetMask = Nodes.Add(Strings.SubnetMask, Strings.SubnetMask + " " + usblink2Info.SubnetMask, icon, icon);
                 
                 if (usblink2Info.OperatingMode == OperatingMode.MicroAP)
                 {
-                    nodeDefaultGateway = Nodes.Add(Strings.DefaultGateway, Strings.DefaultGateway + ": 0.0.0.0", icon, icon);
+                    nodeDefaultGateway = Nodes.Add(Strings.DefaultGateway, Strings.DefaultGateway + " 0.0.0.0", icon, icon);
                 }
                 else
                 {
-                    nodeDefaultGateway = Nodes.Add(Strings.DefaultGateway, Strings.DefaultGateway + ": " + usblink2Info.DefaultGateway, icon, icon);
+                    nodeDefaultGateway = Nodes.Add(Strings.DefaultGateway, Strings.DefaultGateway + " " + usblink2Info.DefaultGateway, icon, icon);
                 }
 
                 if (usblink2Info.OperatingMode == OperatingMode.MicroAP)
                 {
-                    nodeSSID = Nodes.Add(Strings.SSID, Strings.SSID + ": " + usblink2Info.NameMicroAP, icon, icon);
+                    nodeSSID = Nodes.Add(Strings.SSID, Strings.SSID + " " + usblink2Info.NameMicroAP, icon, icon);
                 }
                 else
                 {
-                    nodeSSID = Nodes.Add(Strings.SSID, Strings.SSID + ": " + usblink2Info.Ssid, icon, icon);
+                    nodeSSID = Nodes.Add(Strings.SSID, Strings.SSID + " " + usblink2Info.Ssid, icon, icon);
                 }
-                nodeOperatingMode = Nodes.Add(Strings.OperatingMode, Strings.OperatingMode + ": " + usblink2Info.OperatingMode, icon, icon);
-                nodeFrequency = Nodes.Add(Strings.Frequency, Strings.Frequency + ": " + usblink2Info.Frequency, icon, icon);
+                nodeOperatingMode = Nodes.Add(Strings.OperatingMode, Strings.OperatingMode + " " + usblink2Info.OperatingMode, icon, icon);
+                nodeFrequency = Nodes.Add(Strings.Frequency, Strings.Frequency + " " + usblink2Info.Frequency, icon, icon);
                 if (usblink2Info.OperatingMode == OperatingMode.MicroAP)
                 {
                     // Shows the raw enum name; UpdateChildNodes replaces it with the localized
                     // text on the first update.
-                    nodeNetworkAuthentication = Nodes.Add(Strings.NetworkAuthentication, Strings.NetworkAuthentication + ": " + Security.Wpa2Psk, icon, icon);
+                    nodeNetworkAuthentication = Nodes.Add(Strings.NetworkAuthentication, Strings.NetworkAuthentication + " " + Security.Wpa, icon, icon);
                 }
                 else
                 {
-                    nodeNetworkAuthentication = Nodes.Add(Strings.NetworkAuthentication, Strings.NetworkAuthentication + ": " + usblink2Info.NetworkAuthentication, icon, icon);
+                    nodeNetworkAuthentication = Nodes.Add(Strings.NetworkAuthentication, Strings.NetworkAuthentication + " " + usblink2Info.NetworkAuthentication, icon, icon);
                 }                
             }
-            nodeCableID = Nodes.Add(Strings.CableID, Strings.CableID + ": " + usblink2Info.CableID, icon, icon);
-            nodeWarrantyStart = Nodes.Add(Strings.WarrantyStart, Strings.WarrantyStart + ": " + usblink2Info.NodeWarrantyStart, icon, icon);
+            nodeCableID = Nodes.Add(Strings.CableID, Strings.CableID + " " + usblink2Info.CableID, icon, icon);
+            nodeWarrantyStart = Nodes.Add(Strings.WarrantyStart, Strings.WarrantyStart + " " + usblink2Info.NodeWarrantyStart, icon, icon);
         }
         #endregion
 
@@ -249,11 +249,11 @@ namespace Dorvodor.USBLink2.Controls
             var icon = 6;
             var alertIcon = 7;
 
-            nodeSerialNumber.Text = Strings.SerialNumber + ": " + usblink2Info.SerialNumber.Trim();
+            nodeSerialNumber.Text = Strings.SerialNumber + " " + usblink2Info.SerialNumber.Trim();
             nodeSerialNumber.ImageIndex = icon;
             nodeSerialNumber.SelectedImageIndex = icon;
 
-            nodeFirmwareVersion.Text = Strings.FirmwareVersion + ": " + usblink2Info.FirmwareVersion;
+            nodeFirmwareVersion.Text = Strings.FirmwareVersion + " " + usblink2Info.FirmwareVersion;
             // Alerts is a flag set, so each flag is tested on its own; several can show at once.
             if ((alerts & Usblink2TreeNodeAlerts.FirmwareOutOfDate) == Usblink2TreeNodeAlerts.FirmwareOutOfDate)
             {
@@ -268,29 +268,29 @@ namespace Dorvodor.USBLink2.Controls
 
             // Only Wifi and Bluetooth are handled; any other DeviceType refreshes just the common
             // nodes.
-            if (usblink2Info.DeviceType == Usblink2DeviceType.Wifi)
+            if (usblink2Info.DeviceType == Usblink2DeviceType.USB_WiFi)
             {
                 // Stays empty for a connection type not listed below, leaving the label with
                 // nothing after the colon.
                 var connectionType = string.Empty;
                 switch (usblink2Info.ConnectionType)
                 {
-                    case Usblink2ConnectionType.Wifi:
+                    case Usblink2ConnectionType.Wireless:
                         connectionType = Strings.ConnectionTypeWireless;
                         break;
-                    case Usblink2ConnectionType.USB:
+                    case Usblink2ConnectionType.Usb:
                         connectionType = Strings.ConnectionTypeUSB;
                         break;
                 }
-                nodeConnectionType.Text = Strings.ConnectionType + ": " + connectionType;
+                nodeConnectionType.Text = Strings.ConnectionType + " " + connectionType;
                 nodeConnectionType.ImageIndex = icon;
                 nodeConnectionType.SelectedImageIndex = icon;
 
                 // Only the text is set here; the MAC node keeps the icon it was created with.
-                nodeMacAddress.Text = Strings.MacAddress + ": " + usblink2Info.MacAddress;
+                nodeMacAddress.Text = Strings.MacAddress + " " + usblink2Info.MacAddress;
 
                 // The duplicate-address flag marks the IP node, not the MAC node.
-                if ((alerts & Usblink2TreeNodeAlerts.DuplicateIpAddress) == Usblink2TreeNodeAlerts.DuplicateIpAddress)
+                if ((alerts & Usblink2TreeNodeAlerts.IpConflict) == Usblink2TreeNodeAlerts.IpConflict)
                 {
                     nodeIpAddress.ImageIndex = alertIcon;
                     nodeIpAddress.SelectedImageIndex = alertIcon;
@@ -301,11 +301,11 @@ namespace Dorvodor.USBLink2.Controls
                     nodeIpAddress.SelectedImageIndex = icon;
                 }
 
-                nodeSubnetMask.Text = Strings.SubnetMask + ": " + usblink2Info.SubnetMask;
+                nodeSubnetMask.Text = Strings.SubnetMask + " " + usblink2Info.SubnetMask;
                 nodeSubnetMask.ImageIndex = icon;
                 nodeSubnetMask.SelectedImageIndex = icon;
 
-                nodeDefaultGateway.Text = Strings.DefaultGateway + ": " + usblink2Info.DefaultGateway;
+                nodeDefaultGateway.Text = Strings.DefaultGateway + " " + usblink2Info.DefaultGateway;
                 nodeDefaultGateway.ImageIndex = icon;
                 nodeDefaultGateway.SelectedImageIndex = icon;
 
@@ -314,32 +314,32 @@ namespace Dorvodor.USBLink2.Controls
                     ipAddress = usblink2Info.IPAddressMicroAP;
                     ssid = usblink2Info.NameMicroAP;                    
                 }
-                nodeIpAddress.Text = Strings.IPAddress + ": " + ipAddress;
-                nodeSSID.Text = Strings.SSID + ": " + ssid;
+                nodeIpAddress.Text = Strings.IPAddress + " " + ipAddress;
+                nodeSSID.Text = Strings.SSID + " " + ssid;
                 nodeSSID.ImageIndex = icon;
                 nodeSSID.SelectedImageIndex = icon;
 
-                nodeFrequency.Text = Strings.Frequency + ": " + usblink2Info.Frequency;                               
+                nodeFrequency.Text = Strings.Frequency + " " + usblink2Info.Frequency;                               
 
                 switch (usblink2Info.OperatingMode)
                 {
                     case OperatingMode.AdHoc:
-                        nodeOperatingMode.Text = Strings.OperatingMode + ": " + Strings.OperatingModeAdHoc;
+                        nodeOperatingMode.Text = Strings.OperatingMode + " " + Strings.OperatingModeAdHoc;
                         break;
                     case OperatingMode.Infrastructure:
-                        nodeOperatingMode.Text = Strings.OperatingMode + ": " + Strings.OperatingModeInfrastructure;
+                        nodeOperatingMode.Text = Strings.OperatingMode + " " + Strings.OperatingModeInfrastructure;
                         break;
                     case OperatingMode.MicroAP:
-                        nodeOperatingMode.Text = Strings.OperatingMode + ": " + Strings.OperatingModeMicroAP;
+                        nodeOperatingMode.Text = Strings.OperatingMode + " " + Strings.OperatingModeMicroAP;
                         // A MicroAP always reports 2.4 GHz, so this overrides the Frequency value
                         // set just above.
-                        nodeFrequency.Text = Strings.Frequency + ": " + Strings.Frequency2_4;
+                        nodeFrequency.Text = Strings.Frequency + " " + Strings.Frequency2_4;
                         break;
-                    case OperatingMode.WifiDirect:
-                        nodeOperatingMode.Text = Strings.OperatingMode + ": " + Strings.OperatingModeWiFiDirect;
+                    case OperatingMode.WiFiDirect:
+                        nodeOperatingMode.Text = Strings.OperatingMode + " " + Strings.OperatingModeWiFiDirect;
                         break;
                     default:
-                        nodeOperatingMode.Text = Strings.OperatingMode + ": ";
+                        nodeOperatingMode.Text = Strings.OperatingMode + " ";
                         break;
                 }
                 nodeOperatingMode.ImageIndex = icon;
@@ -355,7 +355,7 @@ namespace Dorvodor.USBLink2.Controls
                         case Security.Wep:
                             security = Strings.DataEncryptionWEP;
                             break;
-                        case Security.Wpa2Psk:
+                        case Security.Wpa:
                             security = Strings.NetworkAuthenticationWPAPSK;
                             break;
                         // An unknown security value shows an empty label rather than failing.
@@ -364,33 +364,33 @@ namespace Dorvodor.USBLink2.Controls
                             break;
                     }
                 }
-                nodeNetworkAuthentication.Text = Strings.NetworkAuthentication + ": " + security;
+                nodeNetworkAuthentication.Text = Strings.NetworkAuthentication + " " + security;
                 nodeNetworkAuthentication.ImageIndex = icon;
                 nodeNetworkAuthentication.SelectedImageIndex = icon;
             }
-            else if (usblink2Info.DeviceType == Usblink2DeviceType.Bluetooth)
+            else if (usblink2Info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
             {
                 var discoveryText = usblink2Info.DiscoveryEnabled ? Strings.DiscoveryEnabled : Strings.DiscoveryDisabled;
 
                 // Created on demand in case the node was built without a Discovery child.
                 if (nodeDiscovery == null)
                 {
-                    nodeDiscovery = Nodes.Add(Strings.Discovery, Strings.Discovery + ": " + discoveryText, icon, icon);
+                    nodeDiscovery = Nodes.Add(Strings.Discovery, Strings.Discovery + " " + discoveryText, icon, icon);
                 }
 
                 // Bluetooth units show BTMacAddress in the shared MAC node, not MacAddress.
-                nodeMacAddress.Text = Strings.MacAddress + ": " + usblink2Info.BTMacAddress;
+                nodeMacAddress.Text = Strings.MacAddress + " " + usblink2Info.BTMacAddress;
 
-                nodeDiscovery.Text = Strings.Discovery + ": " + discoveryText;
+                nodeDiscovery.Text = Strings.Discovery + " " + discoveryText;
                 nodeDiscovery.ImageIndex = icon;
                 nodeDiscovery.SelectedImageIndex = icon;
             }
 
-            nodeCableID.Text = Strings.CableID + ": " + usblink2Info.CableID;
+            nodeCableID.Text = Strings.CableID + " " + usblink2Info.CableID;
             nodeCableID.ImageIndex = icon;
             nodeCableID.SelectedImageIndex = icon;
 
-            nodeWarrantyStart.Text = Strings.WarrantyStart + ": " + usblink2Info.NodeWarrantyStart;
+            nodeWarrantyStart.Text = Strings.WarrantyStart + " " + usblink2Info.NodeWarrantyStart;
             nodeWarrantyStart.ImageIndex = icon;
             nodeWarrantyStart.SelectedImageIndex = icon;
         }
@@ -406,7 +406,7 @@ namespace Dorvodor.USBLink2.Controls
             // previous icon.
             switch (usblink2Info.ConnectionType)
             {
-                case Usblink2ConnectionType.Wifi:
+                case Usblink2ConnectionType.Wireless:
                     // Any alert flag takes precedence over the default-unit icon: 11 alert, 12
                     // default, 10 plain.
                     if (alerts != 0)
@@ -425,7 +425,7 @@ namespace Dorvodor.USBLink2.Controls
                         SelectedImageIndex = 10;
                     }
                     break;
-                case Usblink2ConnectionType.USB:
+                case Usblink2ConnectionType.Usb:
                     ImageIndex = 2;
                     SelectedImageIndex = 2;
                     break;
