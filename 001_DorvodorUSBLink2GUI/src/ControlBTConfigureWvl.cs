@@ -46,7 +46,7 @@ namespace Dorvodor.USBLink2.GUI {
 		private void BeginConfigureWvl() {
 			USBLink2Info wvlInfo;
 
-			OnTaskStatusChanged(new TaskStatusChangedEventArgs(Strings.ConfiguringDevice, -1, TaskStatus.InProgress));
+			OnTaskStatusChanged(new TaskStatusChangedEventArgs(Strings.ConfiguringDevice, -1, TaskStatus.Running));
 
 			wvlInfo = new USBLink2Info();
 			wvlInfo.Name = textBoxName.Text;
@@ -84,7 +84,7 @@ namespace Dorvodor.USBLink2.GUI {
 							// Start the configuration
 							serverMode = WvlServerMode.None;
 
-							if ((success = client.StartConfigSession(ref serverMode)) && serverMode != WvlServerMode.Configuration) {
+							if ((success = client.StartConfigSession(ref serverMode)) && serverMode != WvlServerMode.ConfigurationFullAccess) {
 								index = 4;
 								continue;
 							}
@@ -94,7 +94,7 @@ namespace Dorvodor.USBLink2.GUI {
 							// Set the wireless mode
 							if (wvlInfoConfig.WirelessMode != WirelessMode.None) {
 								if ((success = client.SetWirelessMode(WirelessMode.None))) {
-									success = client.SetWirelessMode(WirelessMode.BluetoothClassic);
+									success = client.SetWirelessMode(WirelessMode.WirelessModeBT);
 								}
 
 								client.wirelessModeChanged = true;
@@ -181,7 +181,7 @@ namespace Dorvodor.USBLink2.GUI {
 		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
 			if ((bool)e.Result) {
 				OnUsblink2ConfigurationChanged(new Usblink2EventArgs(usblink2Info));
-				OnTaskStatusChanged(new TaskStatusChangedEventArgs(string.Empty, -1, TaskStatus.Success));
+				OnTaskStatusChanged(new TaskStatusChangedEventArgs(string.Empty, -1, TaskStatus.Idle));
 
 				MessageBox.Show(Strings.WvlConfigSuccessMessage, Strings.WvlConfigSuccessCaption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 

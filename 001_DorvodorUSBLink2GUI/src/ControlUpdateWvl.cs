@@ -176,7 +176,7 @@ namespace Dorvodor.USBLink2.GUI
                         if (configSessionStarted)
                         {
                             // If we are able to transfer, do so. Otherwise, show a warning.
-                            if (serverMode == WvlServerMode.FullAccessAllowed)
+                            if (serverMode == WvlServerMode.ConfigurationFullAccess)
                             {
                                 // Copy the update file to the WVL
                                 FileStream updateFile = null;
@@ -185,7 +185,7 @@ namespace Dorvodor.USBLink2.GUI
                                     updateFile = File.OpenRead(pathFilename);
                                     // The package is sent as an install package under its own file
                                     // name, and only in FullAccessAllowed mode.
-                                    transferSuccessful = wvlClient.TransferFile(updateFile, WvlTransferFileType.InstallPackage, UpdateFilename);
+                                    transferSuccessful = wvlClient.TransferFile(updateFile, WvlTransferFileType.Update, UpdateFilename);
                                 }
                                 catch (Exception ex)
                                 {
@@ -306,7 +306,7 @@ namespace Dorvodor.USBLink2.GUI
             Boolean successful = (Boolean)e.Result;
             if (successful == true)
             {
-                OnTaskStatusChanged(new TaskStatusChangedEventArgs(String.Empty, 100, TaskStatus.Completed));
+                OnTaskStatusChanged(new TaskStatusChangedEventArgs(String.Empty, 100, TaskStatus.Idle));
 
                 MessageBox.Show(
                     Strings.WvlUpdateSuccessMessage,

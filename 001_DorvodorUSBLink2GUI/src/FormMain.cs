@@ -306,7 +306,7 @@ namespace Dorvodor.USBLink2.GUI
                 this.controlUsblink2View.Usblink2Info.DeviceType != Usblink2DeviceType.PcMux &&
                 this.controlUsblink2View.Usblink2Info.DeviceType != Usblink2DeviceType.DiagBooster)
             {
-                if (this.controlUsblink2View.Usblink2Info.DeviceType == Usblink2DeviceType.INLINE7_BT)
+                if (this.controlUsblink2View.Usblink2Info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
                 {
                     this.radioButtonWireless.Checked = false;
                     this.radioButtonBluetooth.Checked = true;
@@ -331,10 +331,10 @@ namespace Dorvodor.USBLink2.GUI
             {
                 // Bluetooth adapters can never be made the selected adapter. The default adapter
                 // has its Select button disabled because it is already selected.
-                if (this.controlUsblink2View.Usblink2Info.IsDefault || this.controlUsblink2View.Usblink2Info.DeviceType == Usblink2DeviceType.INLINE7_BT)
+                if (this.controlUsblink2View.Usblink2Info.IsDefault || this.controlUsblink2View.Usblink2Info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
                 {
                     this.buttonSelect.Enabled = false;
-                    if (this.controlUsblink2View.Usblink2Info.DeviceType == Usblink2DeviceType.INLINE7_BT)
+                    if (this.controlUsblink2View.Usblink2Info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
                     {
                         this.labelSelect.Text = msgNotSelectable;
                     }
@@ -454,7 +454,7 @@ namespace Dorvodor.USBLink2.GUI
             // If the Wvl connection icon has changed, then change the adapter selection, tell the Wvl to timeout and note
             // the connection change.
 
-            if (e.USBLink2Info.ConnectionType == Usblink2ConnectionType.Wired)
+            if (e.USBLink2Info.ConnectionType == Usblink2ConnectionType.Usb)
             {
                 this.usblink2TreeView1.SelectedNode = this.usblink2TreeView1.Usblink2InfoNode;
                 this.usblink2Manager.ForceWirelessWvlTimeout(e.USBLink2Info);
@@ -592,11 +592,11 @@ namespace Dorvodor.USBLink2.GUI
         private void usblink2TreeView1_Usblink2TreeNodeSelected(object sender, Usblink2TreeNodeEventArgs e)
         {
             // Show programming view.
-            if (e.Node.UsbLink2Info.DeviceType == Usblink2DeviceType.INLINE7)
+            if (e.Node.UsbLink2Info.DeviceType == Usblink2DeviceType.USB_WiFi)
             {
                 this.controlUsblink2View.ShowTabPage(TabPages.Configuration);
             }
-            else if (e.Node.UsbLink2Info.DeviceType == Usblink2DeviceType.INLINE7_BT)
+            else if (e.Node.UsbLink2Info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
             {
                 this.controlUsblink2View.ShowTabPage(TabPages.BTConfiguration);
             }
@@ -680,7 +680,7 @@ namespace Dorvodor.USBLink2.GUI
                 // ShowTabPage runs before DeviceType changes, so the tab already matches the new
                 // mode while the DeviceType change takes effect.
                 this.controlUsblink2View.ShowTabPage(TabPages.Configuration); // NOTE: These two lines need to be before changing the DeviceType
-                this.controlUsblink2View.Usblink2Info.DeviceType = Usblink2DeviceType.INLINE7;
+                this.controlUsblink2View.Usblink2Info.DeviceType = Usblink2DeviceType.USB_WiFi;
             }
             else
             {
@@ -689,7 +689,7 @@ namespace Dorvodor.USBLink2.GUI
                 // INLINE7_BT, so both are in place while the DeviceType change takes effect.
                 this.controlUsblink2View.ShowTabPage(TabPages.BTConfiguration); // NOTE: These two lines need to be before changing the DeviceType
                 this.controlUsblink2View.Usblink2Info.ConnectionTypeChanged = true;
-                this.controlUsblink2View.Usblink2Info.DeviceType = Usblink2DeviceType.INLINE7_BT;
+                this.controlUsblink2View.Usblink2Info.DeviceType = Usblink2DeviceType.USB_Bluetooth;
             }
 
             // Show this Wvl as selected in the tree view.
@@ -726,7 +726,7 @@ namespace Dorvodor.USBLink2.GUI
 
             // if we have applied once, and then changed connection types, we need to
             // set the controlUsblink2View.Usblink2Info.ConnectionTypeChanged = true on the next apply
-            if (this.controlUsblink2View.controlConfigureUsblink2.wvlConfigLastApply.ConnectionType == Usblink2ConnectionType.Wired)
+            if (this.controlUsblink2View.controlConfigureUsblink2.wvlConfigLastApply.ConnectionType == Usblink2ConnectionType.Usb)
             {
                 this.controlUsblink2View.controlConfigureUsblink2.Usblink2Info.ConnectionTypeChanged = true;
                 this.controlUsblink2View.controlConfigureUsblink2.buttonApply.Enabled = true;

@@ -252,7 +252,7 @@ namespace Dorvodor.USBLink2.GUI
                     string ipAdress = string.Empty;
                     // In MicroAP mode the device is reached at IPAddressMicroAP. Otherwise it is
                     // reached at IPAddress, the same choice the tooltip makes.
-                    if (wvlInfo.OperatingMode == OperatingMode.MICROAP)
+                    if (wvlInfo.OperatingMode == OperatingMode.MicroAP)
                     {
                         ipAdress = wvlInfo.IPAddressMicroAP;
                     }
@@ -366,7 +366,7 @@ namespace Dorvodor.USBLink2.GUI
                 // have room. The whole tooltip is then cut to 63, the most NotifyIcon.Text
                 // accepts.
                 string shortenedName = this.GetLimitedString(selectedWvl.Name, 32);
-                string tooltip = string.Format(Strings.NotifyIconSelectedWvlDetected, shortenedName, selectedWvl.SerialNumber, selectedWvl.OperatingMode == OperatingMode.MICROAP ? selectedWvl.IPAddressMicroAP : selectedWvl.IPAddress);
+                string tooltip = string.Format(Strings.NotifyIconSelectedWvlDetected, shortenedName, selectedWvl.SerialNumber, selectedWvl.OperatingMode == OperatingMode.MicroAP ? selectedWvl.IPAddressMicroAP : selectedWvl.IPAddress);
                 this.notifyIcon1.Text = this.GetLimitedString(tooltip, 63);
             }
             else if (isDetected)

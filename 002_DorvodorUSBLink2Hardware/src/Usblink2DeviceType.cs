@@ -8,6 +8,10 @@ namespace Dorvodor.USBLink2.Hardware
         USB_None,
         USB_WiFi,
         USB_Bluetooth,
+        PcMux,
+        DiagBooster,
+        INLINE7_AT_PCMUX,
+        USBLINK2,
         EDL3_USB_Only = 32,
     }
 }

@@ -79,6 +79,10 @@ namespace Dorvodor.USBLink2.Hardware
         ConfigurationFullAccess = 1,
         ConfigurationReadOnly = 2,
         Diagnostic = 4,
+        /// <summary>
+        /// No mode was granted; it is no flag of the others.
+        /// </summary>
+        Error = -1,
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 namespace Dorvodor.USBLink2.Hardware
 {
 	/// <summary>
-	/// Values run 0 to 4 in order; 255 marks a mode the adapter did not report.
+	/// Values run 0 to 5 in order; 255 marks a mode the adapter did not report.
 	/// </summary>
 	public enum WirelessMode : int
 	{
@@ -10,6 +10,7 @@ namespace Dorvodor.USBLink2.Hardware
 		WirelessModeWiFi_UAP,
 		WirelessModeBTDiscoverable,
         WirelessModeBTNotDiscoverable,
+		None,
 		WirelessModeUnknown = 255,
 	}
 }

@@ -212,7 +212,12 @@ size_t adapter_handle(adapter_t *a, const uint8_t *req, size_t len, uint8_t *out
     case SetDhcpMode: a->dhcp = get_short(d, n, 0); goto ok;
     case SetNetworkAuthentication: a->security = get_short(d, n, 0); goto ok;
     case SetUSBLink2DeviceType: a->device_type = get_short(d, n, 0); goto ok;
-    case SetWirelessMode: a->wireless_mode = get_short(d, n, 0); goto ok;
+    case SetWirelessMode:
+        /* The radio in use decides what the adapter reports itself as: Bluetooth (0, 3, 4) or Wi-Fi (1, 2). */
+        a->wireless_mode = get_short(d, n, 0);
+        if (a->wireless_mode == 0 || a->wireless_mode == 3 || a->wireless_mode == 4) a->device_type = 2;
+        else if (a->wireless_mode == 1 || a->wireless_mode == 2) a->device_type = 1;
+        goto ok;
     case SetOperatingMode: a->op_mode = get_short(d, n, 0); a->frequency = get_short(d, n, 2); goto ok;
     case SetNetworkKey: case SetEncryptedNetworkKey:
         if (n < 2) goto fail;
