@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -13,27 +14,42 @@ namespace Dorvodor.Tests
 	/// </summary>
 	public sealed class ExplorerRun : IDisposable
 	{
-		private readonly Thread thread;
+		// Under Mono a message loop ended by Application.Exit can't be followed by one on another
+		// thread, so every run in this process takes its turn on one UI thread.
+		private static readonly BlockingCollection<Action> uiThreadWork = new BlockingCollection<Action>();
+		private readonly ManualResetEvent finished = new ManualResetEvent(false);
 		private TrayService tray;
 		private Control invoker;
+
+		static ExplorerRun()
+		{
+			Thread thread = new Thread(() => { foreach (Action work in uiThreadWork.GetConsumingEnumerable()) work(); });
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.IsBackground = true;
+			thread.Start();
+		}
 
 		public ExplorerRun(bool hidden = false)
 		{
 			using (ManualResetEvent ready = new ManualResetEvent(false))
 			{
-				thread = new Thread(() =>
+				uiThreadWork.Add(() =>
 				{
-					tray = new TrayService();
-					tray.HideMainFormOnStartup = hidden;
-					invoker = (Control)Field(tray, "invoker");
-					ready.Set();
-					tray.RunApplication();
-					tray.Dispose();
+					try
+					{
+						tray = new TrayService();
+						tray.HideMainFormOnStartup = hidden;
+						invoker = (Control)Field(tray, "invoker");
+						ready.Set();
+						tray.RunApplication();
+						tray.Dispose();
+					}
+					finally
+					{
+						finished.Set();
+					}
 				});
-				thread.SetApartmentState(ApartmentState.STA);
-				thread.IsBackground = true;
-				thread.Start();
-				ready.WaitOne();
+				WaitHandle.WaitAny(new WaitHandle[] { ready, finished });
 			}
 		}
 
@@ -72,7 +88,7 @@ namespace Dorvodor.Tests
 		public void Dispose()
 		{
 			OnUi(() => Call(tray, "ExitApplication"));
-			thread.Join(10000);
+			if (!finished.WaitOne(10000)) throw new TimeoutException("Explorer did not exit");
 		}
 	}
 }
