@@ -1,39 +1,26 @@
 using System;
-using System.Collections.Concurrent;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Dorvodor.USBLink2.GUI;
-using Dorvodor.USBLink2.Hardware;
 
 namespace Dorvodor.Tests
 {
 	/// <summary>
-	/// Runs the Explorer's TrayService as Main does (RunApplication on its own UI thread) and reaches
-	/// into it on that thread.
+	/// Runs the Explorer's TrayService as Main does (RunApplication on a UI thread of its own) and
+	/// reaches into it on that thread.
 	/// </summary>
 	public sealed class ExplorerRun : IDisposable
 	{
-		// Under Mono a message loop ended by Application.Exit can't be followed by one on another
-		// thread, so every run in this process takes its turn on one UI thread.
-		private static readonly BlockingCollection<Action> uiThreadWork = new BlockingCollection<Action>();
 		private readonly ManualResetEvent finished = new ManualResetEvent(false);
 		private TrayService tray;
 		private Control invoker;
-
-		static ExplorerRun()
-		{
-			Thread thread = new Thread(() => { foreach (Action work in uiThreadWork.GetConsumingEnumerable()) work(); });
-			thread.SetApartmentState(ApartmentState.STA);
-			thread.IsBackground = true;
-			thread.Start();
-		}
 
 		public ExplorerRun(bool hidden = false)
 		{
 			using (ManualResetEvent ready = new ManualResetEvent(false))
 			{
-				uiThreadWork.Add(() =>
+				Thread thread = new Thread(() =>
 				{
 					try
 					{
@@ -49,6 +36,9 @@ namespace Dorvodor.Tests
 						finished.Set();
 					}
 				});
+				thread.SetApartmentState(ApartmentState.STA);
+				thread.IsBackground = true;
+				thread.Start();
 				WaitHandle.WaitAny(new WaitHandle[] { ready, finished });
 			}
 		}
@@ -88,7 +78,13 @@ namespace Dorvodor.Tests
 		public void Dispose()
 		{
 			OnUi(() => Call(tray, "ExitApplication"));
-			if (!finished.WaitOne(10000)) throw new TimeoutException("Explorer did not exit");
+			// Under Mono, once another thread has used Windows Forms, Application.Exit no longer ends
+			// this thread's loop (it does in the Explorer's own process): then the service is
+			// disposed here and the idle loop is left behind.
+			if (!finished.WaitOne(3000))
+			{
+				OnUi(() => tray.Dispose());
+			}
 		}
 	}
 }

@@ -21,6 +21,7 @@
 #define ERR_INVALID_CLIENT_ID 129
 #define ERR_CLIENT_ALREADY_CONNECTED 130
 #define ERR_HARDWARE_NOT_RESPONDING 142
+#define ERR_COMMAND_NOT_SUPPORTED 143
 #define ERR_CLIENT_DISCONNECTED 148
 
 typedef struct message { struct message *next; size_t len; uint8_t data[]; } message_t;
@@ -165,6 +166,16 @@ short RP1210_SendCommand(short command, short id, uint8_t *data, short size)
     if (c && command == 17) clear(c); /* CMD_CLEAR_ALL */
     pthread_mutex_unlock(&lock);
     return r;
+}
+
+short RP1210_Ioctl(short id, uint32_t command, void *in, void *out)
+{
+    pthread_mutex_lock(&lock);
+    client_t *c = client(id);
+    int vehicle = c && c->vehicle;
+    pthread_mutex_unlock(&lock);
+    if (!c) return ERR_INVALID_CLIENT_ID;
+    return vehicle ? vehicle_ioctl(id, command, in, out) : ERR_COMMAND_NOT_SUPPORTED;
 }
 
 short RP1210_GetHardwareStatus(short id, uint8_t *info, short size, short block)

@@ -175,7 +175,7 @@ static int profile_put(const char *app, const char *key, const char *value, cons
             continue;
         }
         fprintf(f, "%s\r\n", l.line[i]);
-        if (i == last - 1 && found < 0 && key && value) fprintf(f, "%s=%s\r\n", key, value);
+        if (start >= 0 && i == last - 1 && found < 0 && key && value) fprintf(f, "%s=%s\r\n", key, value);
     }
     if (start < 0 && key && value) fprintf(f, "[%s]\r\n%s=%s\r\n", app, key, value);
     fclose(f);

@@ -132,6 +132,10 @@ namespace NS_RP1210API
         /// an action IOCTL_Command to clear the error and status returned by IOCTL_GET_BUS_STATS
         /// </summary>
         ClearBusStats = 0x00010001,
+        /// <summary>
+        /// a read only IOCTL_Command that returns the adapter's configuration values (cable ID ...)
+        /// </summary>
+        GET_PROTOCOL_CONFIG = 0x00010002,
     }
 
     /// <summary>
@@ -217,6 +221,17 @@ namespace NS_RP1210API
         /// number of ACK errors
         /// </summary>
         CAN_ACK_ERROR = 19,
+        CAN_TX_MSG = 20,
+        CAN_RX_MSG = 21,
+        HARDW_OVERRUNS = 22,
+        CAN_BIT_TIMING = 23,
+        CAN_BIT_TIMING_RAW = 24,
+        CAN_PROP_DELAY_RAW = 25,
+        LINK_STATE = 26,
+        ANALOG_1 = 64,
+        ANALOG_2 = 65,
+        ANALOG_3 = 66,
+        ANALOG_4 = 67,
 		// get bus stats parameters for non-CAN parts
 		BUS_LOAD = 80,
 		/// <summary>
@@ -226,6 +241,10 @@ namespace NS_RP1210API
 		RX_BUS_LOAD = 81,
 		TX_BUS_LOAD = 82,
 		CLIENT_TX_BUS_LOAD = 83,
+		NETWORK_CONNECTED = 84,
+		NUMBER_OF_ACTIVE_NETWORKS = 85,
+		ARB_ADDRESS_LIST = 86,
+		DLL_VERSION = 87,
 		CHIP_STATE = 96,
 		WARN_STATE = 97,
     }
@@ -320,5 +339,6 @@ namespace NS_RP1210API
         RP1210B,
         RP1210C,
         RP1210D,
+        Unknown = -1,
     }
 }

@@ -91,9 +91,9 @@ namespace NS_TorlalorValTool
       {
          InitializeComponent();
 
-         // The read thread fills lbLogWindow, lbSnifferWindow and lbVehInfo directly, not through
-         // Invoke. Turning this check off stops those writes from throwing
-         // InvalidOperationException while debugging.
+         // The read thread hands its lbLogWindow, lbSnifferWindow and lbVehInfo writes to the UI
+         // thread (BeginInvoke). Turning this check off lets other direct cross-thread writes pass
+         // without InvalidOperationException while debugging.
          Control.CheckForIllegalCrossThreadCalls = false;
 
          m_TitleText = this.Text;
@@ -276,6 +276,11 @@ namespace NS_TorlalorValTool
 
       private void PopulateVehicleInfo()
       {
+         if (this.InvokeRequired)
+         {
+            this.BeginInvoke(new MethodInvoker(PopulateVehicleInfo));
+            return;
+         }
          lbVehInfo.Items.Clear();
 
          string vehMakeTabs = Strings.APP_VEH_MAKE_TABS.Replace("@", "\t");
@@ -818,7 +823,7 @@ namespace NS_TorlalorValTool
                      {
                         m_ItemsSeen.Add(m_byRxBuff[DEFAULT_MID_OFFSET]);
                         string strByte = string.Format("0x{0:X2}", m_byRxBuff[DEFAULT_MID_OFFSET]);
-                        lbSnifferWindow.Items.Add(strByte.PadLeft(3) + " - " + MIDs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
+                        AddSnifferItem(strByte.PadLeft(3) + " - " + MIDs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
                      }
                      ParseMessage(m_byRxBuff, (UInt16)nBytes);
                   }
@@ -830,7 +835,7 @@ namespace NS_TorlalorValTool
                      if (!m_ItemsSeen.Contains(m_byRxBuff[DEFAULT_MID_OFFSET]))
                      {
                         m_ItemsSeen.Add(m_byRxBuff[DEFAULT_MID_OFFSET]);
-                        lbSnifferWindow.Items.Add(m_byRxBuff[DEFAULT_MID_OFFSET].ToString().PadLeft(3) + " - " + SAs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
+                        AddSnifferItem(m_byRxBuff[DEFAULT_MID_OFFSET].ToString().PadLeft(3) + " - " + SAs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
                      }
                      ParseMessageJ1939(m_byRxBuff, (UInt16)nBytes);
                   }
@@ -864,10 +869,11 @@ namespace NS_TorlalorValTool
 
          if (this.m_eProtocol == Protocols.J1939)
          {
-            // The J1939 identifier is assembled from split elements 4, 2, 1 and 5 in that order,
-            // and the CAN identifier from elements 2–5 as received. Changing the FormatMessage
-            // flags or start index shifts these positions.
-            strVectorMessage += messageArray[4];
+            // The J1939 identifier is assembled from split elements 4 (the priority, shifted into
+            // the top bits with the data page of element 3), 2, 1 and 5 in that order, and the CAN
+            // identifier from elements 2–5 as received. Changing the FormatMessage flags or start
+            // index shifts these positions.
+            strVectorMessage += ((Convert.ToByte(messageArray[4], 16) & 7) << 2 | Convert.ToByte(messageArray[3], 16) & 3).ToString("X2");
             strVectorMessage += messageArray[2];
             strVectorMessage += messageArray[1];
             strVectorMessage += messageArray[5];
@@ -1045,6 +1051,11 @@ namespace NS_TorlalorValTool
          {
             return;
          }
+         if (this.InvokeRequired)
+         {
+            this.BeginInvoke(new Action<string>(AddMessageToLogWindow), message);
+            return;
+         }
 
          // Exceptions from the list box are dropped so the read loop keeps running.
          try
@@ -1060,6 +1071,16 @@ namespace NS_TorlalorValTool
          {
             string s = ex.Message;
          }
+      }
+
+      private void AddSnifferItem(string item)
+      {
+         if (this.InvokeRequired)
+         {
+            this.BeginInvoke(new Action<string>(AddSnifferItem), item);
+            return;
+         }
+         this.lbSnifferWindow.Items.Add(item);
       }
 
       /// <summary>

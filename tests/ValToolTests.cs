@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using NS_RP1210API;
+using NS_TorlalorValTool;
+using Xunit;
+
+namespace Dorvodor.Tests
+{
+	/// <summary>
+	/// The validation tool as its start command runs it: a copy of the stand-in Windows folder
+	/// (windir / SystemRoot), the USB adapter plugged in, a Desktop and an AppConfig.ini of its own.
+	/// </summary>
+	public class ValToolTests : IDisposable
+	{
+		private static readonly string[] Variables = { "windir", "SystemRoot", "XDG_DATA_HOME", "XDG_DESKTOP_DIR" };
+		private readonly string[] saved = Variables.Select(Environment.GetEnvironmentVariable).ToArray();
+		private readonly string root = Path.Combine(Path.GetTempPath(), "valtool-" + Guid.NewGuid().ToString("N"));
+		private readonly string desktop;
+		private readonly StandIn usb = StandIn.Usb("VT100");
+
+		public ValToolTests()
+		{
+			string windows = Path.Combine(root, "Windows");
+			Directory.CreateDirectory(Path.Combine(windows, "System32"));
+			foreach (string file in Directory.GetFiles(Path.Combine(StandIn.Root, "stubs", "windows"), "*", SearchOption.AllDirectories))
+			{
+				File.Copy(file, Path.Combine(windows, file.Substring(Path.Combine(StandIn.Root, "stubs", "windows").Length + 1)));
+			}
+			// Under dotnet test the program started is the test host: drivers32.ini goes beside it.
+			string drivers = Path.Combine(Application.StartupPath, "drivers32.ini");
+			if (!File.Exists(drivers)) File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "drivers32.ini"), drivers);
+			desktop = Path.Combine(root, "Desktop");
+			Directory.CreateDirectory(desktop);
+			string[] values = { windows, windows, Path.Combine(root, "data"), desktop };
+			for (int i = 0; i < Variables.Length; i++) Environment.SetEnvironmentVariable(Variables[i], values[i]);
+		}
+
+		public void Dispose()
+		{
+			usb.Dispose();
+			for (int i = 0; i < Variables.Length; i++) Environment.SetEnvironmentVariable(Variables[i], saved[i]);
+			Directory.Delete(root, true);
+		}
+
+		[Fact]
+		public void ListsFillFromTheIniFilesAndTheLastChoiceIsRestored()
+		{
+			WithForm(form =>
+			{
+				Assert.Equal(new[] { "Torlalor Inline 7 - CIL7R32" }, Items(form, "m_lbDrivers"));
+				Assert.Equal(new[] { "1 - Inline 7 USB" }, Items(form, "lbDevices"));
+				Assert.Equal(new[] { "J1939:Channel=1;Baud=Auto", "J1708" }, Items(form, "lbProtocols"));
+				Assert.Equal("J1939:Channel=1;Baud=Auto", Find<ComboBox>(form, "lbProtocols").SelectedItem);
+			});
+			Directory.CreateDirectory(Path.GetDirectoryName(MainForm.AppConfigIni));
+			File.WriteAllText(MainForm.AppConfigIni, "[RP1210a]\nDefault=cil7r32\n[Device IDs]\ncil7r32=1\n[Protocol]\ncil7r32=J1708\n");
+			WithForm(form => Assert.Equal("J1708", Find<ComboBox>(form, "lbProtocols").SelectedItem));
+		}
+
+		[Fact]
+		public void StartTestConnectsAndLogsTheBus()
+		{
+			WithForm(form =>
+			{
+				Click(form, "btnTest");
+				Assert.Equal("Connected", Find<Label>(form, "lblConnectionStatus").Text);
+				Assert.Equal("493013", Find<Label>(form, "lblCableID").Text);
+				Assert.Equal("0.016040", Find<Label>(form, "lblFirmwareVersion").Text);
+				Assert.Equal("baud: 250 kbps", Find<Label>(form, "lblBaud").Text);
+				Assert.True(Pump(() => Items(form, "lbLogWindow").Any(l => l.Contains(" Rx    18FEEE00 -  8    7D FF")), 5));
+				Assert.Contains(" 11 - Braking System Controller", Items(form, "lbSnifferWindow"));
+				Click(form, "btnTest");
+				Assert.Equal("Not Connected", Find<Label>(form, "lblConnectionStatus").Text);
+			});
+		}
+
+		[Fact]
+		public void VehicleInformationIsReadOverJ1939AndJ1708()
+		{
+			WithForm(form =>
+			{
+				Click(form, "btnTest");
+				Assert.True(Pump(() => Items(form, "lbVehInfo").Any(l => l.EndsWith("1XKAD49X5NJ456789")), 5));
+				string info = string.Join("|", Items(form, "lbVehInfo"));
+				foreach (string value in new[] { "Kenworth USA", "ENGCO", "EX15", "79654321", "04.02.11" }) Assert.Contains(value, info);
+				Click(form, "btnTest");
+				Find<ComboBox>(form, "lbProtocols").SelectedItem = "J1708";
+				Click(form, "btnTest");
+				Assert.True(Pump(() => Items(form, "lbVehInfo").Any(l => l.EndsWith("1XKAD49X5NJ456789")), 5));
+				string[] shown = null;
+				OnDialog<ComponentInfoDlg>(dlg =>
+				{
+					shown = Find<ListView>(dlg, "lvComponents").Items.Cast<ListViewItem>()
+						.SelectMany(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(s => s.Text)).ToArray();
+					dlg.Close();
+				});
+				Click(form, "btnComponentInfo");
+				Assert.Equal(new[] { "Engine #1", "Braking System - Power Unit", "ENGCO", "BRKCO", "EX15", "ABS6" }, shown);
+			});
+		}
+
+		private static void WithForm(Action<MainForm> act)
+		{
+			MainForm form = new MainForm();
+			try
+			{
+				form.Show();
+				Application.DoEvents();
+				act(form);
+			}
+			finally
+			{
+				form.Close();
+				form.Dispose();
+			}
+		}
+
+		private static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true)[0];
+		}
+
+		private static string[] Items(Control form, string name)
+		{
+			Application.DoEvents();
+			Control list = Find<Control>(form, name);
+			return (list is ComboBox ? (System.Collections.IList)((ComboBox)list).Items : ((ListBox)list).Items).Cast<object>().Select(o => o.ToString()).ToArray();
+		}
+
+		private static void Click(Control form, string name)
+		{
+			Find<Button>(form, name).PerformClick();
+			Application.DoEvents();
+		}
+
+		/// <summary>Runs the message loop until the condition holds or the time is up.</summary>
+		private static bool Pump(Func<bool> condition, int seconds)
+		{
+			for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(20))
+			{
+				Application.DoEvents();
+				if (condition()) return true;
+			}
+			return condition();
+		}
+
+		/// <summary>Acts on the dialog of type T once it is shown (from within its modal loop).</summary>
+		private static void OnDialog<T>(Action<T> act) where T : Form
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				T dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (dlg == null) return;
+				timer.Stop();
+				timer.Dispose();
+				act(dlg);
+			};
+			timer.Start();
+		}
+	}
+}
