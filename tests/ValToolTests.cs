@@ -102,6 +102,77 @@ namespace Dorvodor.Tests
 			});
 		}
 
+		[Fact]
+		public void RecordingIsSavedUnderTheChosenName()
+		{
+			string chosen = Path.Combine(desktop, "bench.trc"), generated = null;
+			WithForm(form =>
+			{
+				Click(form, "btnTest");
+				Click(form, "btnRecord");
+				Pump(() => false, 2);
+				OnDialog<SaveLogDlg>(dlg =>
+				{
+					generated = dlg.LogFile;
+					Find<TextBox>(dlg, "txtLogFile").Text = chosen;
+					Find<Button>(dlg, "btnSave").PerformClick();
+				});
+				Click(form, "btnStop");
+			});
+			Assert.Equal(desktop, Path.GetDirectoryName(generated));
+			Assert.False(File.Exists(generated));
+			string[] lines = File.ReadAllLines(chosen);
+			Assert.Equal(";$FILEVERSION=1.3", lines[0]);
+			Assert.Contains(lines, l => l.EndsWith("J1939     250 kbps"));
+			Assert.True(lines.Count(l => l.Contains(" Rx    0CF00400 -  8    F0 7D ")) >= 1);
+		}
+
+		[Fact]
+		public void BusStatisticsCountTheTrafficSentAndClear()
+		{
+			string sent = null, cleared = null;
+			WithForm(form =>
+			{
+				Click(form, "btnTest");
+				OnDialog<CanBusStats>(dlg =>
+				{
+					DataGridView grid = Find<DataGridView>(dlg, "dgvBusStats");
+					Func<string> transmitted = () => grid.Rows.Cast<DataGridViewRow>()
+						.First(r => (string)r.Cells[0].Value == "Count Valid CAN Frames Transmitted:").Cells[1].Value as string;
+					Find<Button>(dlg, "btnClearBusStats").PerformClick();
+					byte[] frame = { 0x00, 0xEF, 0x00, 0x06, 0xF9, 0x00, 1, 2, 3, 4, 5, 6, 7, 8 };
+					for (int i = 0; i < 5; i++) form.Vendor.RP1210_SendMessage(form.ClientID, frame, (short)frame.Length, 0, 1);
+					Pump(() => transmitted() == "5", 5);
+					sent = transmitted();
+					Find<Button>(dlg, "btnClearBusStats").PerformClick();
+					Pump(() => transmitted() == "0", 5);
+					cleared = transmitted();
+					dlg.Close();
+				});
+				Click(form, "btnCanBusStats");
+			});
+			Assert.Equal("5", sent);
+			Assert.Equal("0", cleared);
+		}
+
+		[Fact]
+		public void ChangedDebugSettingIsSavedAndReadBack()
+		{
+			WithForm(form =>
+			{
+				OnDialog<SettingsDlg>(dlg =>
+				{
+					Find<NumericUpDown>(dlg, "nudDebugLevel").Value = 3;
+					Find<ComboBox>(dlg, "cbDebugMode").SelectedIndex = 0;
+					Find<Button>(dlg, "btnSave").PerformClick();
+				});
+				Click(form, "btnSettings");
+			});
+			VendorAPI vendor = new VendorAPI("cil7r32");
+			Assert.Equal(3, vendor.DebugLevel);
+			Assert.Equal(0, vendor.DebugMode);
+		}
+
 		private static void WithForm(Action<MainForm> act)
 		{
 			MainForm form = new MainForm();

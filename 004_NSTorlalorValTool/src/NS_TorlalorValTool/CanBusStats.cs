@@ -406,7 +406,7 @@ namespace NS_TorlalorValTool
             double curvalue;
             int COLUMN_STATISTIC = 0;  /* Error rows = red */
             int COLUMN_CURRENT = 1;    /* Error rows = red */
-            int COLUMN_AVERAGE = 3;    /* Error rows = red */
+            int COLUMN_AVERAGE = 4;    /* Error rows = red */
             Color textColor;
             string textValue;
 
