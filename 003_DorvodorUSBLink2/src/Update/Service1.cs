@@ -60,4 +60,40 @@ namespace Dorvodor.USBLink2.Update
     } //PROCESS_INFORMATION
 
     #endregion
+
+    /// <summary>
+    /// The update service. On start it launches the user agent, the Explorer beside the service,
+    /// on the console session's desktop.
+    /// </summary>
+    public class USBLink2DrvUpdSvc : ServiceBase
+    {
+        public static string UserAgentApp = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dorvodor.USBLink2.GUI.exe");
+        public static string UserAgentArgs = null;
+        private System.Diagnostics.EventLog myEventLog;
+        private PROCESS_INFORMATION processInfo;
+
+        public USBLink2DrvUpdSvc()
+        {
+            ServiceName = "Inline7DrvUpdSvc";
+            myEventLog = new System.Diagnostics.EventLog();
+            myEventLog.Source = "Torlalor.Inline7.UpdateService";
+        }
+
+        static void Main()
+        {
+            ServiceBase.Run(new ServiceBase[] { new USBLink2DrvUpdSvc() });
+        }
+
+        protected override void OnStart(string[] args)
+        {
+            ServiceStatus serviceStatus = new ServiceStatus();
+            serviceStatus.dwCurrentState = ServiceState.SERVICE_START_PENDING;
+            Native.SetServiceStatus(this.ServiceHandle, ref serviceStatus);
+
+            Native.LaunchUserAgentApp(myEventLog, ref processInfo);
+
+            serviceStatus.dwCurrentState = ServiceState.SERVICE_RUNNING;
+            Native.SetServiceStatus(this.ServiceHandle, ref serviceStatus);
+        }
+    }
 }
