@@ -1,17 +1,35 @@
 using System;
+using System.Collections.Concurrent;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Dorvodor.USBLink2.GUI;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+[assembly: Xunit.TestFramework("Dorvodor.Tests.UiThreadFramework", "Dorvodor.Tests")]
 
 namespace Dorvodor.Tests
 {
 	/// <summary>
-	/// Runs the Explorer's TrayService as Main does (RunApplication on a UI thread of its own) and
-	/// reaches into it on that thread.
+	/// Starts the UI thread of the Explorer runs before any test, so that it is the first thread of
+	/// the process to use Windows Forms: Mono posts the quit of Application.Exit to that thread.
+	/// </summary>
+	public class UiThreadFramework : XunitTestFramework
+	{
+		public UiThreadFramework(IMessageSink messageSink) : base(messageSink)
+		{
+			ExplorerRun.StartUiThread();
+		}
+	}
+
+	/// <summary>
+	/// Runs the Explorer's TrayService as Main does (RunApplication on its UI thread, one run after
+	/// another) and reaches into it on that thread.
 	/// </summary>
 	public sealed class ExplorerRun : IDisposable
 	{
+		private static BlockingCollection<Action> runs;
 		private readonly ManualResetEvent finished = new ManualResetEvent(false);
 		private TrayService tray;
 		private Control invoker;
@@ -20,7 +38,7 @@ namespace Dorvodor.Tests
 		{
 			using (ManualResetEvent ready = new ManualResetEvent(false))
 			{
-				Thread thread = new Thread(() =>
+				runs.Add(() =>
 				{
 					try
 					{
@@ -36,10 +54,29 @@ namespace Dorvodor.Tests
 						finished.Set();
 					}
 				});
+				if (WaitHandle.WaitAny(new WaitHandle[] { ready, finished }, 60000) == WaitHandle.WaitTimeout)
+				{
+					throw new TimeoutException("The UI thread is still held by an earlier run");
+				}
+			}
+		}
+
+		internal static void StartUiThread()
+		{
+			if (runs != null) return;
+			runs = new BlockingCollection<Action>();
+			using (ManualResetEvent started = new ManualResetEvent(false))
+			{
+				Thread thread = new Thread(() =>
+				{
+					Application.DoEvents();
+					started.Set();
+					foreach (Action run in runs.GetConsumingEnumerable()) run();
+				});
 				thread.SetApartmentState(ApartmentState.STA);
 				thread.IsBackground = true;
 				thread.Start();
-				WaitHandle.WaitAny(new WaitHandle[] { ready, finished });
+				started.WaitOne();
 			}
 		}
 
@@ -78,12 +115,9 @@ namespace Dorvodor.Tests
 		public void Dispose()
 		{
 			OnUi(() => Call(tray, "ExitApplication"));
-			// Under Mono, once another thread has used Windows Forms, Application.Exit no longer ends
-			// this thread's loop (it does in the Explorer's own process): then the service is
-			// disposed here and the idle loop is left behind.
-			if (!finished.WaitOne(3000))
+			if (!finished.WaitOne(30000))
 			{
-				OnUi(() => tray.Dispose());
+				throw new TimeoutException("Application.Exit did not end the Explorer's message loop");
 			}
 		}
 	}
