@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -13,7 +14,8 @@ namespace Dorvodor.Tests
 {
 	/// <summary>
 	/// Starts the UI thread of the Explorer runs before any test, so that it is the first thread of
-	/// the process to use Windows Forms: Mono posts the quit of Application.Exit to that thread.
+	/// the process to use Windows Forms: Mono posts the quit of Application.Exit, and every
+	/// WindowsFormsSynchronizationContext (a BackgroundWorker's completion), to that thread.
 	/// </summary>
 	public class UiThreadFramework : XunitTestFramework
 	{
@@ -69,14 +71,21 @@ namespace Dorvodor.Tests
 			{
 				Thread thread = new Thread(() =>
 				{
-					Application.DoEvents();
-					started.Set();
+					try
+					{
+						SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+						Application.DoEvents();
+					}
+					finally
+					{
+						started.Set();
+					}
 					foreach (Action run in runs.GetConsumingEnumerable()) run();
 				});
 				thread.SetApartmentState(ApartmentState.STA);
 				thread.IsBackground = true;
 				thread.Start();
-				started.WaitOne();
+				started.WaitOne(60000);
 			}
 		}
 
@@ -93,12 +102,33 @@ namespace Dorvodor.Tests
 		public T OnUi<T>(Func<T> f)
 		{
 			Thread.Sleep(50);
-			return (T)invoker.Invoke(f);
+			IAsyncResult call = invoker.BeginInvoke(f);
+			if (!call.AsyncWaitHandle.WaitOne(60000)) throw new TimeoutException("The Explorer's UI thread does not answer");
+			return (T)invoker.EndInvoke(call);
 		}
 
 		public void OnUi(Action a)
 		{
 			OnUi<object>(() => { a(); return null; });
+		}
+
+		/// <summary>Starts an action on the UI thread without waiting, for one that opens a modal dialog.</summary>
+		public void Post(Action a)
+		{
+			invoker.BeginInvoke(a);
+		}
+
+		/// <summary>Waits for a message box, closes it with the result given and returns its text.</summary>
+		public string CloseMessageBox(DialogResult result)
+		{
+			Form box = null;
+			if (!StandIn.WaitFor(() => (box = OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"))) != null, 30))
+			{
+				throw new TimeoutException("No message box");
+			}
+			OnUi(() => { box.DialogResult = result; box.Close(); });
+			StandIn.WaitFor(() => !OnUi(() => Application.OpenForms.Cast<Form>().Contains(box)), 10);
+			return (string)Field(box, "msgbox_text");
 		}
 
 		public static object Field(object o, string name)
@@ -114,10 +144,12 @@ namespace Dorvodor.Tests
 
 		public void Dispose()
 		{
-			OnUi(() => Call(tray, "ExitApplication"));
-			if (!finished.WaitOne(30000))
+			// A message box's loop that is just ending can take the quit for itself: then Exit is
+			// asked again.
+			for (int i = 0; !finished.WaitOne(i == 0 ? 0 : 3000); i++)
 			{
-				throw new TimeoutException("Application.Exit did not end the Explorer's message loop");
+				if (i == 10) throw new TimeoutException("Application.Exit did not end the Explorer's message loop");
+				OnUi(() => Call(tray, "ExitApplication"));
 			}
 		}
 	}

@@ -104,8 +104,8 @@ namespace Dorvodor.USBLink2.Hardware
 
 		public void Stop()
 		{
-			// Clearing running and then closing the socket makes the blocked ReceiveFrom fail with
-			// Interrupted and leave the loop.
+			// Clearing running and then closing the socket makes the blocked ReceiveFrom fail and
+			// leave the loop.
 			running = false;
 			if(socket != null)
 			{
@@ -215,7 +215,9 @@ namespace Dorvodor.USBLink2.Hardware
 				catch(SocketException se)
 				{
 					exitLoop = false;
-					if((SocketError)se.SocketErrorCode == SocketError.Interrupted)
+					// Stop's close fails the receive with Interrupted on Windows and TimedOut under
+					// Mono: with running cleared, either leaves quietly.
+					if((SocketError)se.SocketErrorCode == SocketError.Interrupted || !running)
 					{
 						// After an interrupt, the loop rebinds only while the listener is still
 						// running.
