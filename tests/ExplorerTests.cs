@@ -10,12 +10,12 @@ namespace Dorvodor.Tests
 {
 	public class ExplorerTests
 	{
-		private static Usblink2TreeView Tree(ExplorerRun explorer)
+		internal static Usblink2TreeView Tree(ExplorerRun explorer)
 		{
 			return (Usblink2TreeView)ExplorerRun.Field(explorer.MainForm, "usblink2TreeView1");
 		}
 
-		private static USBLink2Info WaitForAdapter(ExplorerRun explorer, string serial)
+		internal static USBLink2Info WaitForAdapter(ExplorerRun explorer, string serial)
 		{
 			USBLink2Info found = null;
 			Assert.True(StandIn.WaitFor(() => (found = explorer.OnUi(() => Tree(explorer).Usblink2InfoItems.Cast<USBLink2Info>().FirstOrDefault(i => i.SerialNumber == serial))) != null, 15));

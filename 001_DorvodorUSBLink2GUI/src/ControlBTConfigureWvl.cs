@@ -46,7 +46,7 @@ namespace Dorvodor.USBLink2.GUI {
 		private void BeginConfigureWvl() {
 			USBLink2Info wvlInfo;
 
-			OnTaskStatusChanged(new TaskStatusChangedEventArgs(Strings.ConfiguringDevice, -1, TaskStatus.Running));
+			OnTaskStatusChanged(new TaskStatusChangedEventArgs(string.Format(Strings.ConfiguringDevice, Strings.Inline7), -1, TaskStatus.Running));
 
 			wvlInfo = new USBLink2Info();
 			wvlInfo.Name = textBoxName.Text;
@@ -183,7 +183,7 @@ namespace Dorvodor.USBLink2.GUI {
 				OnUsblink2ConfigurationChanged(new Usblink2EventArgs(usblink2Info));
 				OnTaskStatusChanged(new TaskStatusChangedEventArgs(string.Empty, -1, TaskStatus.Idle));
 
-				MessageBox.Show(Strings.WvlConfigSuccessMessage, Strings.WvlConfigSuccessCaption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show(string.Format(Strings.WvlConfigSuccessMessage, Strings.Inline7), Strings.WvlConfigSuccessCaption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
 				buttonApply.Enabled = false;
 			} else {
@@ -209,7 +209,7 @@ namespace Dorvodor.USBLink2.GUI {
 
 		private void buttonApply_Click(object sender, EventArgs e) {
 			if (!ValidateBluetoothName(textBoxName.Text)) {
-				MessageBox.Show(Strings.InvalidBluetoothName, Strings.ConfigureDeviceCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(string.Format(Strings.InvalidBluetoothName, BluetoothNameLengthMax), Strings.ConfigureDeviceCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 

@@ -262,9 +262,9 @@ namespace Dorvodor.USBLink2.GUI
 
         private void buttonFlashFirmware_Click(object sender, EventArgs e)
         {
-            // The prompt shows the adapter name, the installed version and the text of
-            // labelNewVersion. Only Yes starts the update.
-            string message = string.Format(Strings.UpdateFirmwareMessage, usblink2Info.Name, usblink2Info.FirmwareVersion, this.labelNewVersion.Text);
+            // The prompt has no place for the adapter or its versions, which the view shows beside
+            // it. Only Yes starts the update.
+            string message = Strings.UpdateFirmwareMessage;
             DialogResult result = MessageBox.Show(message, Strings.UpdateFirmwareCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result == DialogResult.Yes)
             {

@@ -62,14 +62,10 @@ namespace Dorvodor.USBLink2.GUI
             }
 
             TabPage page = this.tabPages[(int)tabPage];
-            if (tabPage == TabPages.Configuration || tabPage == TabPages.BTConfiguration)
+            if ((tabPage == TabPages.Configuration || tabPage == TabPages.BTConfiguration) && !this.tabControl1.TabPages.Contains(page))
             {
-                TabPage other = this.tabPages[(int)(tabPage == TabPages.Configuration ? TabPages.BTConfiguration : TabPages.Configuration)];
-                this.tabControl1.TabPages.Remove(other);
-                if (!this.tabControl1.TabPages.Contains(page))
-                {
-                    this.tabControl1.TabPages.Insert(0, page);
-                }
+                this.tabControl1.TabPages.Clear();
+                this.tabControl1.TabPages.AddRange(new TabPage[] { page, this.tabPages[(int)TabPages.Firmware], this.tabPages[(int)TabPages.Alerts] });
             }
 
             this.tabControl1.SelectedTab = page;

@@ -125,7 +125,7 @@ namespace Dorvodor.USBLink2.GUI
             }
             
             // Update the alerts in the Tree View.
-            UpdateAlerts(usblink2Info);
+            UpdateAllAlerts();
 
             // If this is the first Wvl, expand the Wvl tree.
 
@@ -163,6 +163,7 @@ namespace Dorvodor.USBLink2.GUI
 
             // Remove the Wvl from the tree.
             this.usblink2TreeView1.Usblink2InfoItems.Remove(usblink2);
+            UpdateAllAlerts();
         }
 
         private void UpdateWvlNode(USBLink2Info usblink2)
@@ -176,7 +177,7 @@ namespace Dorvodor.USBLink2.GUI
             }
 
             // Update the alerts in the Tree View.
-            UpdateAlerts(usblink2);
+            UpdateAllAlerts();
 
             // If the Wvl is selected, show the new configuration.
             if ((ActiveView != null) &&
@@ -266,6 +267,15 @@ namespace Dorvodor.USBLink2.GUI
             return new Version();
         }
 
+
+        // An IP conflict involves two adapters, so every listed adapter's alerts are recalculated.
+        private void UpdateAllAlerts()
+        {
+            foreach (USBLink2Info detectedUsblink2 in this.usblink2Manager.GetDetectedUsblink2s())
+            {
+                UpdateAlerts(detectedUsblink2);
+            }
+        }
 
         private void UpdateAlerts(USBLink2Info wvlInfo)
         {
@@ -360,6 +370,10 @@ namespace Dorvodor.USBLink2.GUI
         #region Overrides
         protected override void OnLoad(EventArgs e)
         {
+            // The tree is filled in one update: an expand outside it scrolls the tree's window,
+            // which under Mono waits on the X server's answer to the scroll.
+            this.usblink2TreeView1.BeginUpdate();
+
             // Adapters detected before the form loads are added here. Adapters detected later
             // arrive through USBLink2Added, and AddUsblink2Node skips items that are already in
             // the tree.
@@ -367,6 +381,17 @@ namespace Dorvodor.USBLink2.GUI
             {
                 AddUsblink2Node(usblink2Info);
             }
+
+            // This computer's network adapters are listed under the network adapters root; the
+            // manager stops when the form's handle is destroyed.
+            NetworkAdapterManager adapterManager = new NetworkAdapterManager(this);
+            adapterManager.InitialScanComplete += new EventHandler(adapterManager_InitialScanComplete);
+            adapterManager.NetworkAdapterAdded += new NetworkAdapterEventHandler(adapterManager_NetworkAdapterAdded);
+            adapterManager.NetworkAdapterChanged += new NetworkAdapterEventHandler(adapterManager_NetworkAdapterChanged);
+            adapterManager.NetworkAdapterRemoved += new NetworkAdapterEventHandler(adapterManager_NetworkAdapterRemoved);
+            AddDetectingNetworkAdaptersNode();
+            adapterManager.Start();
+            this.usblink2TreeView1.EndUpdate();
 
             base.OnLoad(e);
         }

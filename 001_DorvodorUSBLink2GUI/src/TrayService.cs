@@ -81,6 +81,8 @@ namespace Dorvodor.USBLink2.GUI
             this.contextMenuStrip1 = new ContextMenuStrip();
             this.contextMenuStrip1.ShowImageMargin = false;
             this.contextMenuStrip1.Items.Add(this.exitToolStripMenuItem);
+            // The tray tooltip sends the user to the connection manager: the tray menu opens it.
+            this.contextMenuStrip1.Items.Insert(0, new ToolStripMenuItem("Connection Manager...", null, new EventHandler(this.rp1210_SelectWvl)));
 
             this.notifyIcon1 = new NotifyIcon();
             this.notifyIcon1.ContextMenuStrip = this.contextMenuStrip1;
