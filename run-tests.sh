@@ -4,7 +4,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 if [ -f stubs/Makefile ]; then make -s -C stubs; fi
 export MONO_IOMAP=all
-# The tests wait on pool threads; more pool workers from the start keep the Explorer's 100 ms
+# As in the README's start command: more pool workers from the start keep the Explorer's 100 ms
 # connects, whose completion runs on the pool, from waiting for Mono to add one.
 export MONO_THREADS_PER_CPU=8
 xvfb-run -a dotnet test DorvodorUSBLink2.sln "$@"
