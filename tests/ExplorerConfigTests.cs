@@ -78,9 +78,8 @@ namespace Dorvodor.Tests
 			using (StandIn.Network("CFG300"))
 			using (ExplorerRun explorer = new ExplorerRun())
 			{
-				Select(explorer, ExplorerTests.WaitForAdapter(explorer, "CFG300"));
+				ControlUsblink2View view = Select(explorer, ExplorerTests.WaitForAdapter(explorer, "CFG300"));
 				explorer.OnUi(() => Control<RadioButton>(explorer.MainForm, "radioButtonBluetooth").Checked = true);
-				ControlUsblink2View view = explorer.OnUi(() => (ControlUsblink2View)ExplorerRun.Field(explorer.MainForm, "controlUsblink2View"));
 				ControlBTConfigureWvl bluetooth = Control<ControlBTConfigureWvl>(view, "controlBTConfigureWvl");
 				Assert.True(explorer.OnUi(() => bluetooth.Parent.Parent.Visible && ((TabControl)bluetooth.Parent.Parent).SelectedTab == bluetooth.Parent));
 				explorer.OnUi(() => Control<TextBox>(bluetooth, "textBoxName").Text = new string('B', 33));

@@ -129,7 +129,7 @@ namespace Dorvodor.Tests
 
 			using (ExplorerRun explorer = new ExplorerRun())
 			{
-				Usblink2TreeView tree = explorer.OnUi(() => (Usblink2TreeView)ExplorerRun.Field(explorer.MainForm, "usblink2TreeView1"));
+				Usblink2TreeView tree = explorer.OnUi(() => ExplorerTests.Tree(explorer));
 				// The "detecting" placeholder is gone once the scan is complete: one node per adapter.
 				Assert.True(StandIn.WaitFor(() => explorer.OnUi(() => tree.NetworkAdapterItems.Count == interfaces.Length
 					&& tree.NetworkAdapterNode.Nodes.Cast<TreeNode>().Any(n => n.Text == loopback)), 10));
