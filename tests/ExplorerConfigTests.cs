@@ -23,16 +23,18 @@ namespace Dorvodor.Tests
 			return (T)ExplorerRun.Field(owner, name);
 		}
 
-		/// <summary>A setting of the network stand-in as its configuration protocol reports it.</summary>
-		private static string AdapterSsidAndBluetoothName()
+		/// <summary>The network stand-in's SSID, Bluetooth name and wireless mode as its configuration protocol reports them.</summary>
+		private static string AdapterSettings()
 		{
 			using (USBLink2Client client = new USBLink2Client(new USBLink2Info("127.0.0.1", "", "", "", WvlServerMode.None)))
 			{
 				client.Connect();
 				string ssid = null, btName = null;
+				WirelessMode mode = WirelessMode.WirelessModeUnknown;
 				client.GetSsid(ref ssid);
 				client.GetBluetoothName(ref btName);
-				return ssid + "|" + btName;
+				client.GetWirelessMode(ref mode);
+				return ssid + "|" + btName + "|" + mode;
 			}
 		}
 
@@ -47,7 +49,7 @@ namespace Dorvodor.Tests
 				explorer.OnUi(() => Control<TextBox>(wifi, "textBoxSsid").Text = "Garage");
 				explorer.Post(() => wifi.buttonApply.PerformClick());
 				Assert.Equal("Inline 7 was configured successfully.", explorer.CloseMessageBox(DialogResult.OK));
-				Assert.Equal("Garage|BTCFG100", AdapterSsidAndBluetoothName());
+				Assert.Equal("Garage|BTCFG100|WirelessModeWiFi_STA", AdapterSettings());
 				Assert.Equal("Garage", explorer.OnUi(() => wifi.wvlConfigLastApply.Ssid));
 				Assert.Contains(explorer.OnUi(() => ExplorerTests.Tree(explorer).GetUsblink2TreeNode(info).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()), t => t.Contains("Garage"));
 			}
@@ -68,12 +70,12 @@ namespace Dorvodor.Tests
 				});
 				explorer.Post(() => wifi.buttonApply.PerformClick());
 				Assert.Equal("The IP address must be a valid IP address (w.x.y.z).", explorer.CloseMessageBox(DialogResult.OK));
-				Assert.Equal("Shop|BTCFG200", AdapterSsidAndBluetoothName());
+				Assert.Equal("Shop|BTCFG200|WirelessModeWiFi_STA", AdapterSettings());
 			}
 		}
 
 		[Fact]
-		public void BluetoothApplyWritesTheNameAndRefusesOneTooLong()
+		public void BluetoothApplyWritesTheNameRefusesOneTooLongAndWifiApplySwitchesBack()
 		{
 			using (StandIn.Network("CFG300"))
 			using (ExplorerRun explorer = new ExplorerRun())
@@ -88,7 +90,11 @@ namespace Dorvodor.Tests
 				explorer.OnUi(() => Control<TextBox>(bluetooth, "textBoxName").Text = "Truck BT");
 				explorer.Post(() => bluetooth.buttonApply.PerformClick());
 				Assert.Equal("Inline 7 was configured successfully.", explorer.CloseMessageBox(DialogResult.OK));
-				Assert.Equal("Shop|Truck BT", AdapterSsidAndBluetoothName());
+				Assert.Equal("Shop|Truck BT|WirelessModeBT", AdapterSettings());
+				explorer.OnUi(() => Control<RadioButton>(explorer.MainForm, "radioButtonWireless").Checked = true);
+				explorer.Post(() => view.controlConfigureUsblink2.buttonApply.PerformClick());
+				Assert.Equal("Inline 7 was configured successfully.", explorer.CloseMessageBox(DialogResult.OK));
+				Assert.Equal("Shop|Truck BT|WirelessModeWiFi_STA", AdapterSettings());
 			}
 		}
 

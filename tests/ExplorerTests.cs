@@ -56,6 +56,7 @@ namespace Dorvodor.Tests
 				});
 				Assert.Contains("EXP200", explorer.OnUi(() => icon.Text));
 				Assert.False(explorer.OnUi(() => ((Button)ExplorerRun.Field(explorer.MainForm, "buttonSelect")).Enabled));
+				Assert.Equal("Inline 7 is selected in the drop-down list below. If necessary, configure the Inline 7 below.", explorer.OnUi(() => ((Label)ExplorerRun.Field(explorer.MainForm, "labelSelect")).Text));
 			}
 
 			using (USBLink2Manager manager = new USBLink2Manager(new Control()))
@@ -70,6 +71,7 @@ namespace Dorvodor.Tests
 			using (ExplorerRun explorer = new ExplorerRun(hidden: true))
 			{
 				Assert.Null(explorer.OnUi(() => explorer.MainForm));
+				Assert.Equal("No Inline 7s are detected.", explorer.OnUi(() => ((NotifyIcon)ExplorerRun.Field(explorer.Tray, "notifyIcon1")).Text));
 				ExplorerRun.Call(typeof(TrayService).Assembly.GetType("Dorvodor.USBLink2.GUI.ApplicationEvents"), "SetShowEvent");
 				Assert.True(StandIn.WaitFor(() => explorer.OnUi(() => explorer.MainForm != null && explorer.MainForm.Visible), 5));
 				explorer.OnUi(() => explorer.MainForm.Close());

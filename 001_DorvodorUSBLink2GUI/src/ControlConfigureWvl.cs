@@ -167,7 +167,12 @@ namespace Dorvodor.USBLink2.GUI
             if (client.Connected)
             {
                 WvlServerMode serverMode = WvlServerMode.None;
+                // An adapter out of Wi-Fi (after a Bluetooth apply) goes back to the Wi-Fi mode of
+                // its operating mode, through None as the Bluetooth control switches it.
+                client.wirelessModeChanged = current.WirelessMode != WirelessMode.WirelessModeWiFi_STA && current.WirelessMode != WirelessMode.WirelessModeWiFi_UAP;
                 success = client.StartConfigSession(ref serverMode) && serverMode == WvlServerMode.ConfigurationFullAccess
+                    && (!client.wirelessModeChanged || (client.SetWirelessMode(WirelessMode.None)
+                        && client.SetWirelessMode(config.OperatingMode == OperatingMode.MicroAP ? WirelessMode.WirelessModeWiFi_UAP : WirelessMode.WirelessModeWiFi_STA)))
                     && (config.Name == current.Name || client.SetStationName(config.Name))
                     && (config.Ssid == current.Ssid || client.SetSsid(config.Ssid))
                     && ((config.OperatingMode == current.OperatingMode && config.Frequency == current.Frequency) || client.SetOperatingModeAndFrequency(config.OperatingMode, config.Frequency))

@@ -183,8 +183,8 @@ namespace Dorvodor.USBLink2.GUI
                                 try
                                 {
                                     updateFile = File.OpenRead(pathFilename);
-                                    // The package is sent as an install package under its own file
-                                    // name, and only in FullAccessAllowed mode.
+                                    // The package is sent as an update under its own file name, and
+                                    // only in ConfigurationFullAccess mode.
                                     transferSuccessful = wvlClient.TransferFile(updateFile, WvlTransferFileType.Update, UpdateFilename);
                                 }
                                 catch (Exception ex)
@@ -209,7 +209,7 @@ namespace Dorvodor.USBLink2.GUI
                         }
                         else
                         {
-                            MessageBox.Show(Strings.WvlUpdateConfigSessionDenied, Strings.WvlUpdateCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(string.Format(Strings.WvlUpdateConfigSessionDenied, Strings.Inline7), Strings.WvlUpdateCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
 
                         // Disconnect
@@ -262,9 +262,9 @@ namespace Dorvodor.USBLink2.GUI
 
         private void buttonFlashFirmware_Click(object sender, EventArgs e)
         {
-            // The prompt has no place for the adapter or its versions, which the view shows beside
-            // it. Only Yes starts the update.
-            string message = Strings.UpdateFirmwareMessage;
+            // The prompt shows the adapter name, the installed version and the text of
+            // labelNewVersion. Only Yes starts the update.
+            string message = string.Format(Strings.UpdateFirmwareMessage, usblink2Info.Name, usblink2Info.FirmwareVersion, this.labelNewVersion.Text);
             DialogResult result = MessageBox.Show(message, Strings.UpdateFirmwareCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result == DialogResult.Yes)
             {

@@ -350,7 +350,7 @@ namespace Dorvodor.USBLink2.GUI
                     }
                     else
                     {
-                        this.labelSelect.Text = Strings.Instructions_WvlSelected;
+                        this.labelSelect.Text = string.Format(Strings.Instructions_WvlSelected, Strings.Inline7);
                     }
                 }
                 else
@@ -370,10 +370,6 @@ namespace Dorvodor.USBLink2.GUI
         #region Overrides
         protected override void OnLoad(EventArgs e)
         {
-            // The tree is filled in one update: an expand outside it scrolls the tree's window,
-            // which under Mono waits on the X server's answer to the scroll.
-            this.usblink2TreeView1.BeginUpdate();
-
             // Adapters detected before the form loads are added here. Adapters detected later
             // arrive through USBLink2Added, and AddUsblink2Node skips items that are already in
             // the tree.
@@ -391,7 +387,6 @@ namespace Dorvodor.USBLink2.GUI
             adapterManager.NetworkAdapterRemoved += new NetworkAdapterEventHandler(adapterManager_NetworkAdapterRemoved);
             AddDetectingNetworkAdaptersNode();
             adapterManager.Start();
-            this.usblink2TreeView1.EndUpdate();
 
             base.OnLoad(e);
         }
@@ -711,7 +706,7 @@ namespace Dorvodor.USBLink2.GUI
             {
                 this.radioButtonWireless.Image = Dorvodor.USBLink2.GUI.Properties.Resources.Wi_Fi_disabled;
                 // The tab switch and the ConnectionTypeChanged flag come before DeviceType becomes
-                // INLINE7_BT, so both are in place while the DeviceType change takes effect.
+                // USB_Bluetooth, so both are in place while the DeviceType change takes effect.
                 this.controlUsblink2View.ShowTabPage(TabPages.BTConfiguration); // NOTE: These two lines need to be before changing the DeviceType
                 this.controlUsblink2View.Usblink2Info.ConnectionTypeChanged = true;
                 this.controlUsblink2View.Usblink2Info.DeviceType = Usblink2DeviceType.USB_Bluetooth;

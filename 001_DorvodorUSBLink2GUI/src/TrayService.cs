@@ -358,7 +358,7 @@ namespace Dorvodor.USBLink2.GUI
 
             // Get tooltip string
             icon16Wvls = string.Format(Strings.NotifyIconWvlsDetected, Strings.Inline7);
-            icon16NoWvls = string.Format(Strings.NotifyIconNoWvlsDetected, Strings.Inline7s);
+            icon16NoWvls = string.Format(Strings.NotifyIconNoWvlsDetected, Strings.Inline7);
 
             // Set the notify icon based on the detected adapters
             if (isSelected)
