@@ -31,7 +31,7 @@ namespace Dorvodor.Tests
 			}
 			// Under dotnet test the program started is the test host: drivers32.ini goes beside it.
 			string drivers = Path.Combine(Application.StartupPath, "drivers32.ini");
-			if (!File.Exists(drivers)) File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "drivers32.ini"), drivers);
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "drivers32.ini"), drivers, true);
 			desktop = Path.Combine(root, "Desktop");
 			Directory.CreateDirectory(desktop);
 			string[] values = { windows, windows, Path.Combine(root, "data"), desktop };
@@ -51,13 +51,20 @@ namespace Dorvodor.Tests
 			WithForm(form =>
 			{
 				Assert.Equal(new[] { "Torlalor Inline 7 - CIL7R32" }, Items(form, "m_lbDrivers"));
-				Assert.Equal(new[] { "1 - Inline 7 USB" }, Items(form, "lbDevices"));
+				Assert.Equal(new[] { "1 - Inline 7 USB", "2 - Inline 7 Wireless" }, Items(form, "lbDevices"));
 				Assert.Equal(new[] { "J1939:Channel=1;Baud=Auto", "J1708" }, Items(form, "lbProtocols"));
 				Assert.Equal("J1939:Channel=1;Baud=Auto", Find<ComboBox>(form, "lbProtocols").SelectedItem);
+				Find<ComboBox>(form, "lbDevices").SelectedIndex = 1;
+				Find<ComboBox>(form, "lbProtocols").SelectedItem = "J1708";
+				Click(form, "btnTest");
+				Assert.Equal("Connected", Find<Label>(form, "lblConnectionStatus").Text);
+				Click(form, "btnTest");
 			});
-			Directory.CreateDirectory(Path.GetDirectoryName(MainForm.AppConfigIni));
-			File.WriteAllText(MainForm.AppConfigIni, "[RP1210a]\nDefault=cil7r32\n[Device IDs]\ncil7r32=1\n[Protocol]\ncil7r32=J1708\n");
-			WithForm(form => Assert.Equal("J1708", Find<ComboBox>(form, "lbProtocols").SelectedItem));
+			WithForm(form =>
+			{
+				Assert.Equal("2 - Inline 7 Wireless", Find<ComboBox>(form, "lbDevices").SelectedItem.ToString());
+				Assert.Equal("J1708", Find<ComboBox>(form, "lbProtocols").SelectedItem);
+			});
 		}
 
 		[Fact]
@@ -99,6 +106,7 @@ namespace Dorvodor.Tests
 				});
 				Click(form, "btnComponentInfo");
 				Assert.Equal(new[] { "Engine #1", "Braking System - Power Unit", "ENGCO", "BRKCO", "EX15", "ABS6" }, shown);
+				Assert.Contains(Items(form, "lbVehInfo"), l => l.EndsWith("\tENGCO"));
 			});
 		}
 

@@ -1,9 +1,10 @@
 /*
  * Stand-in RP1210 driver, vehicle side: the truck the adapter's cable is plugged into, with a
  * J1939 bus (250 kbit/s) and a J1708 bus. Two modules sit on both: the engine (J1939 address 0,
- * J1708 MID 128) and the brakes (address 11, MID 136). A client of "J1939" or "J1708" (text after
- * ':' such as "Channel=1;Baud=Auto" is taken as given) joins that bus while the USB adapter is
- * plugged in (USBLINK2_USB_ADAPTER); a client of "NULL" joins none and serves the config Ioctl.
+ * J1708 MID 128) and the brakes (address 11, MID 136). A client of device 1 or 2 (the vendor
+ * INI's two devices, both this adapter) and "J1939" or "J1708" (text after ':' such as
+ * "Channel=1;Baud=Auto" is taken as given) joins that bus while the USB adapter is plugged in
+ * (USBLINK2_USB_ADAPTER); a client of "NULL" joins none and serves the config Ioctl.
  * - Each second the modules broadcast a few frames computed from the truck's state (engine speed,
  *   coolant, road speed, brakes).
  * - The modules answer requests from what they hold: J1939 requests (PGN 59904) for the VIN
@@ -278,7 +279,7 @@ static void clear(vclient_t *c)
 
 short vehicle_connect(short device, const char *protocol)
 {
-    if (device != 1) return ERR_INVALID_DEVICE;
+    if (device != 1 && device != 2) return ERR_INVALID_DEVICE;
     if (!protocol || bus_of(protocol) < 0) return ERR_INVALID_PROTOCOL;
     if (!adapter_settings()) return ERR_HARDWARE_NOT_RESPONDING;
     connecting = protocol;

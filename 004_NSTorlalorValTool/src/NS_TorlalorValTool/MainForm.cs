@@ -91,9 +91,9 @@ namespace NS_TorlalorValTool
       {
          InitializeComponent();
 
-         // The read thread hands its lbLogWindow, lbSnifferWindow and lbVehInfo writes to the UI
-         // thread (BeginInvoke). Turning this check off lets other direct cross-thread writes pass
-         // without InvalidOperationException while debugging.
+         // The read thread fills lbSnifferWindow and lbVehInfo directly, not through Invoke (only
+         // lbLogWindow's writes go to the UI thread). Turning this check off stops those writes
+         // from throwing InvalidOperationException while debugging.
          Control.CheckForIllegalCrossThreadCalls = false;
 
          m_TitleText = this.Text;
@@ -276,11 +276,6 @@ namespace NS_TorlalorValTool
 
       private void PopulateVehicleInfo()
       {
-         if (this.InvokeRequired)
-         {
-            this.BeginInvoke(new MethodInvoker(PopulateVehicleInfo));
-            return;
-         }
          lbVehInfo.Items.Clear();
 
          string vehMakeTabs = Strings.APP_VEH_MAKE_TABS.Replace("@", "\t");
@@ -823,7 +818,7 @@ namespace NS_TorlalorValTool
                      {
                         m_ItemsSeen.Add(m_byRxBuff[DEFAULT_MID_OFFSET]);
                         string strByte = string.Format("0x{0:X2}", m_byRxBuff[DEFAULT_MID_OFFSET]);
-                        AddSnifferItem(strByte.PadLeft(3) + " - " + MIDs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
+                        lbSnifferWindow.Items.Add(strByte.PadLeft(3) + " - " + MIDs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
                      }
                      ParseMessage(m_byRxBuff, (UInt16)nBytes);
                   }
@@ -835,7 +830,7 @@ namespace NS_TorlalorValTool
                      if (!m_ItemsSeen.Contains(m_byRxBuff[DEFAULT_MID_OFFSET]))
                      {
                         m_ItemsSeen.Add(m_byRxBuff[DEFAULT_MID_OFFSET]);
-                        AddSnifferItem(m_byRxBuff[DEFAULT_MID_OFFSET].ToString().PadLeft(3) + " - " + SAs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
+                        lbSnifferWindow.Items.Add(m_byRxBuff[DEFAULT_MID_OFFSET].ToString().PadLeft(3) + " - " + SAs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
                      }
                      ParseMessageJ1939(m_byRxBuff, (UInt16)nBytes);
                   }
@@ -1051,6 +1046,8 @@ namespace NS_TorlalorValTool
          {
             return;
          }
+
+         // Under Mono the list's paint fails when the read thread removes a line while it runs.
          if (this.InvokeRequired)
          {
             this.BeginInvoke(new Action<string>(AddMessageToLogWindow), message);
@@ -1071,16 +1068,6 @@ namespace NS_TorlalorValTool
          {
             string s = ex.Message;
          }
-      }
-
-      private void AddSnifferItem(string item)
-      {
-         if (this.InvokeRequired)
-         {
-            this.BeginInvoke(new Action<string>(AddSnifferItem), item);
-            return;
-         }
-         this.lbSnifferWindow.Items.Add(item);
       }
 
       /// <summary>
@@ -1713,7 +1700,8 @@ namespace NS_TorlalorValTool
                strbComponentInfo.Append(' ');
             }
          }
-         m_strECUMake = strbComponentInfo.ToString();
+         if (MID == 0x80)
+            m_strECUMake = strbComponentInfo.ToString();
          if (strbComponentInfo.Length > 0)
          {
             engineInfo.Make = strbComponentInfo.ToString();
@@ -1740,7 +1728,8 @@ namespace NS_TorlalorValTool
                strbComponentInfo.Append(' ');
             }
          }
-         m_strECUModel = strbComponentInfo.ToString();
+         if (MID == 0x80)
+            m_strECUModel = strbComponentInfo.ToString();
          if (strbComponentInfo.Length > 0)
          {
             engineInfo.Model = strbComponentInfo.ToString();
@@ -1770,10 +1759,10 @@ namespace NS_TorlalorValTool
                }
             }
          }
-         m_strECUSN = strbComponentInfo.ToString();
 
          if (MID == 0x80)
          {
+            m_strECUSN = strbComponentInfo.ToString();
             m_EngineInfo = engineInfo;
          }
          else if (MID == 0x88)
@@ -2027,6 +2016,7 @@ namespace NS_TorlalorValTool
 
       private void m_lDevices_SelectedIndexChanged(object sender, EventArgs e)
       {
+         this.m_sDevice = ((Device)this.lbDevices.SelectedItem).DeviceID.ToString();
          this.lbProtocols.Items.Clear();
          for (int i = 0; i < this.devices[lbDevices.SelectedIndex].protocol.Length; i++)
          {
