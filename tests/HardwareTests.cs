@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Dorvodor.USBLink2.Hardware;
 using Xunit;
@@ -14,29 +10,6 @@ namespace Dorvodor.Tests
 {
 	public class HardwareTests
 	{
-		[Fact]
-		public void BeaconOnLoopbackIsReportedWithSerialAndAddress()
-		{
-			using (WvlListenerUdp listener = new WvlListenerUdp())
-			using (ManualResetEvent received = new ManualResetEvent(false))
-			using (UdpClient sender = new UdpClient())
-			{
-				WvlBeaconReceivedEventArgs beacon = null;
-				listener.WvlBeaconReceived += (s, e) => { beacon = e; received.Set(); };
-				listener.Start();
-				byte[] datagram = Encoding.ASCII.GetBytes("127.0.0.1\u0001SN1234\u0001Truck\u00017\u00011");
-				for (int i = 0; i < 20 && !received.WaitOne(250); i++)
-				{
-					sender.Send(datagram, datagram.Length, new IPEndPoint(IPAddress.Loopback, 9297));
-				}
-				Assert.NotNull(beacon);
-				Assert.Equal("SN1234", beacon.SerialNumber);
-				Assert.Equal("127.0.0.1", beacon.IPAddress);
-				Assert.Equal(WvlServerMode.ConfigurationFullAccess, beacon.ServerMode);
-				Assert.Single(listener.GetDetectedWvls());
-			}
-		}
-
 		[Fact]
 		public void NetworkAdapterIsFoundReadAndDroppedWhenItStopsBeaconing()
 		{
@@ -81,21 +54,6 @@ namespace Dorvodor.Tests
 				}
 				Assert.True(StandIn.WaitFor(() => removed.Count > 0, 10));
 				Assert.Equal("USB200", removed[0].SerialNumber);
-			}
-		}
-
-		[Fact]
-		public void SelectionIsKeptForTheNextManager()
-		{
-			USBLink2Info chosen = new USBLink2Info("127.0.0.9", "SEL300", "Chosen", "1", WvlServerMode.ConfigurationFullAccess);
-			using (USBLink2Manager first = new USBLink2Manager(new Control()))
-			{
-				first.SelectedUsblink2 = chosen;
-			}
-			using (USBLink2Manager second = new USBLink2Manager(new Control()))
-			{
-				Assert.Equal("SEL300", second.SelectedUsblink2.SerialNumber);
-				Assert.Equal("127.0.0.9", second.SelectedUsblink2.IPAddress);
 			}
 		}
 

@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using Dorvodor.USBLink2.Controls;
 
 namespace Dorvodor.USBLink2.GUI
@@ -8,20 +7,5 @@ namespace Dorvodor.USBLink2.GUI
     /// </summary>
     public class ControlMessageView : Usblink2ControlBase
     {
-        #region Constructors
-
-        public ControlMessageView()
-        {
-            this.labelMessage = new Label();
-            this.labelMessage.Dock = DockStyle.Fill;
-            this.labelMessage.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-            this.Controls.Add(this.labelMessage);
-        }
-
-        #endregion
-
-        #region Fields
-        private Label labelMessage;
-        #endregion
     }
 }

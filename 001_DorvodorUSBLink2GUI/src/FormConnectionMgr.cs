@@ -21,11 +21,6 @@ namespace Dorvodor.USBLink2.GUI
         {
             InitializeComponent();
 
-            if (usblink2Manager == null)
-            {
-                throw new ArgumentNullException("usblink2Manager");
-            }
-
             // The list is a snapshot taken when the dialog opens.
             this.usblink2s = usblink2Manager.GetDetectedUsblink2s();
             USBLink2Info selectedWvl = usblink2Manager.SelectedUsblink2;

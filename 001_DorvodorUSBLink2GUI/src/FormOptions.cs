@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.IO;
 using System.Reflection;
-using System.Security;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
@@ -101,7 +99,7 @@ namespace Dorvodor.USBLink2.GUI
                     FormOptions.WriteLaunchAtStartup(this.checkBoxLaunchAtStartup.Checked);
                 }
             }
-            catch (Exception ex) when (ex is UnauthorizedAccessException || ex is SecurityException || ex is IOException)
+            catch (Exception)
             {
                 MessageBox.Show(this, string.Format(Strings.WriteAutoStartErrorMessage, Strings.WvlLaunchAtStartupOptionMsg), Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }

@@ -5,10 +5,6 @@ namespace Dorvodor.USBLink2.Hardware
 	/// </summary>
 	public enum AsyncState
 	{
-		None,
-		Running,
-		Completed,
-		Cancelled,
-		Failed
+		None
 	}
 }

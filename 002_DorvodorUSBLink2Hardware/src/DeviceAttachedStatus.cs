@@ -5,8 +5,5 @@ namespace Dorvodor.USBLink2.Hardware
 	/// </summary>
 	public enum DeviceAttachedStatus
 	{
-		Attached,
-		Detached,
-		SettingsChanged
 	}
 }

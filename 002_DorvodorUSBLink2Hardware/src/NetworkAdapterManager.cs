@@ -37,11 +37,6 @@ namespace Dorvodor.USBLink2.Hardware
 
 		public NetworkAdapterManager(Control owner)
 		{
-			if (owner == null)
-			{
-				throw new ArgumentNullException("owner");
-			}
-
 			this.owner = owner;
 		}
 
