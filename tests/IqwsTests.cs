@@ -23,8 +23,7 @@ namespace Dorvodor.Tests
 				+ "2,4,Firmware,0,16,50,0,3,true,2024-06-03T14:30:00,Inline 7 firmware,http://127.0.0.1/update.rpm\n"
 				+ "2,1,Driver,2,1,0,14,3,false,2023-11-20T09:00:00,Driver,http://127.0.0.1/driver.msi\n"
 				+ "5,1,Driver,1,9,2,3,1,false,2024-02-28T10:00:00,Legacy driver,http://127.0.0.1/legacy.msi\n");
-			using (Process server = Process.Start(new ProcessStartInfo("python3", Path.Combine(StandIn.Root, "stubs", "iqws", "iqws.py") + " " + address.Port + " " + manifest)
-				{ UseShellExecute = false, RedirectStandardError = true }))
+			using (Process server = Process.Start(new ProcessStartInfo("python3", Path.Combine(StandIn.Root, "stubs", "iqws", "iqws.py") + " " + address.Port + " " + manifest) { UseShellExecute = false }))
 			using (IQServiceClient client = new IQServiceClient(new BasicHttpBinding(), new EndpointAddress(address)))
 			{
 				manifestItem[] updates = null;
@@ -35,6 +34,7 @@ namespace Dorvodor.Tests
 				finally
 				{
 					server.Kill();
+					server.WaitForExit();
 					File.Delete(manifest);
 				}
 				manifestItem item = Assert.Single(updates);
