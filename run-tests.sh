@@ -7,4 +7,5 @@ export MONO_IOMAP=all
 # As in the README's start command: more pool workers from the start keep the Explorer's 100 ms
 # connects, whose completion runs on the pool, from waiting for Mono to add one.
 export MONO_THREADS_PER_CPU=8
-xvfb-run -a dotnet test DorvodorUSBLink2.sln "$@"
+dotnet build DorvodorUSBLink2.sln
+xvfb-run -a dotnet test DorvodorUSBLink2.sln --no-build "$@"
