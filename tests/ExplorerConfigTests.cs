@@ -47,8 +47,11 @@ namespace Dorvodor.Tests
 				USBLink2Info info = ExplorerTests.WaitForAdapter(explorer, "CFG100");
 				ControlConfigureWvl wifi = Select(explorer, info).controlConfigureUsblink2;
 				explorer.OnUi(() => Control<TextBox>(wifi, "textBoxSsid").Text = "Garage");
-				explorer.Post(() => wifi.buttonApply.PerformClick());
+				// A second click while the first Apply runs is not taken.
+				Exception thrown = null;
+				explorer.Post(() => { try { wifi.buttonApply.PerformClick(); wifi.buttonApply.PerformClick(); } catch (Exception e) { thrown = e; } });
 				Assert.Equal("Inline 7 was configured successfully.", explorer.CloseMessageBox(DialogResult.OK));
+				Assert.Null(thrown);
 				Assert.Equal("Garage|BTCFG100|WirelessModeWiFi_STA", AdapterSettings());
 				Assert.Equal("Garage", explorer.OnUi(() => wifi.wvlConfigLastApply.Ssid));
 				Assert.Contains(explorer.OnUi(() => ExplorerTests.Tree(explorer).GetUsblink2TreeNode(info).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()), t => t.Contains("Garage"));
@@ -88,8 +91,10 @@ namespace Dorvodor.Tests
 				explorer.Post(() => bluetooth.buttonApply.PerformClick());
 				Assert.Equal("The device name must be 32 characters or less.", explorer.CloseMessageBox(DialogResult.OK));
 				explorer.OnUi(() => Control<TextBox>(bluetooth, "textBoxName").Text = "Truck BT");
-				explorer.Post(() => bluetooth.buttonApply.PerformClick());
+				Exception thrown = null;
+				explorer.Post(() => { try { bluetooth.buttonApply.PerformClick(); bluetooth.buttonApply.PerformClick(); } catch (Exception e) { thrown = e; } });
 				Assert.Equal("Inline 7 was configured successfully.", explorer.CloseMessageBox(DialogResult.OK));
+				Assert.Null(thrown);
 				Assert.Equal("Shop|Truck BT|WirelessModeBT", AdapterSettings());
 				explorer.OnUi(() => Control<RadioButton>(explorer.MainForm, "radioButtonWireless").Checked = true);
 				explorer.Post(() => view.controlConfigureUsblink2.buttonApply.PerformClick());
@@ -116,7 +121,8 @@ namespace Dorvodor.Tests
 					explorer.OnUi(() => view.ShowTabPage(TabPages.Firmware));
 					ControlUpdateWvl firmware = Control<ControlUpdateWvl>(view, "controlUpdateWvl");
 					Assert.Equal("2.13", explorer.OnUi(() => Control<Label>(firmware, "labelNewVersion").Text));
-					explorer.Post(() => Control<Button>(firmware, "buttonFlashFirmware").PerformClick());
+					Button flash = Control<Button>(firmware, "buttonFlashFirmware");
+					explorer.Post(() => { flash.PerformClick(); flash.PerformClick(); });
 					explorer.CloseMessageBox(DialogResult.Yes);
 					Assert.StartsWith("Update Completed Successfully.", explorer.CloseMessageBox(DialogResult.OK));
 					Assert.Equal(rpm, File.ReadAllBytes(Path.Combine(adapter.Files, "update.rpm")));

@@ -66,6 +66,19 @@ namespace Dorvodor.Tests
 		}
 
 		[Fact]
+		public void MuxAdapterIsShownWithoutTheWirelessChoice()
+		{
+			using (StandIn.Network("EXP300", "devicetype=5"))
+			using (ExplorerRun explorer = new ExplorerRun())
+			{
+				USBLink2Info info = WaitForAdapter(explorer, "EXP300");
+				explorer.OnUi(() => Tree(explorer).SelectedNode = Tree(explorer).GetUsblink2TreeNode(info));
+				Assert.False(explorer.OnUi(() => ((RadioButton)ExplorerRun.Field(explorer.MainForm, "radioButtonWireless")).Checked));
+				Assert.Equal(Usblink2DeviceType.INLINE7_AT_PCMUX, info.DeviceType);
+			}
+		}
+
+		[Fact]
 		public void ShowEventBringsUpTheHiddenMainWindow()
 		{
 			using (ExplorerRun explorer = new ExplorerRun(hidden: true))

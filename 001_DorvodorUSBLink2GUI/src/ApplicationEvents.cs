@@ -101,13 +101,13 @@ namespace Dorvodor.USBLink2.GUI {
 		}
 
 		private static void OnClose() {
-			foreach (ApplicationEventHandler handler in closeHandlers) {
+			foreach (ApplicationEventHandler handler in closeHandlers.ToArray()) {
 				handler();
 			}
 		}
 
 		private static void OnShow() {
-			foreach (ApplicationEventHandler handler in showHandlers) {
+			foreach (ApplicationEventHandler handler in showHandlers.ToArray()) {
 				handler();
 			}
 		}

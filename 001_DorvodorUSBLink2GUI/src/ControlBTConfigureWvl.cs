@@ -51,6 +51,7 @@ namespace Dorvodor.USBLink2.GUI {
 			wvlInfo = new USBLink2Info();
 			wvlInfo.Name = textBoxName.Text;
 
+			buttonApply.Enabled = false;
 			worker.RunWorkerAsync(wvlInfo);
 		}
 
@@ -179,7 +180,7 @@ namespace Dorvodor.USBLink2.GUI {
 		}
 
 		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
-			if ((bool)e.Result) {
+			if (e.Error == null && (bool)e.Result) {
 				OnUsblink2ConfigurationChanged(new Usblink2EventArgs(usblink2Info));
 				OnTaskStatusChanged(new TaskStatusChangedEventArgs(string.Empty, -1, TaskStatus.Idle));
 
@@ -190,6 +191,7 @@ namespace Dorvodor.USBLink2.GUI {
 				OnTaskStatusChanged(new TaskStatusChangedEventArgs(string.Empty, -1, TaskStatus.Failed));
 
 				MessageBox.Show(string.Format(Strings.WvlConfigFailMessage, Strings.Inline7), Strings.WvlConfigFailCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				buttonApply.Enabled = true;
 			}
 		}
 

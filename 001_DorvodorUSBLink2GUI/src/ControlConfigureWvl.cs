@@ -207,6 +207,7 @@ namespace Dorvodor.USBLink2.GUI
 
             OnTaskStatusChanged(new TaskStatusChangedEventArgs(string.Format(Strings.ConfiguringDevice, Strings.Inline7), -1, TaskStatus.Running));
             this.configApplying = config;
+            this.buttonApply.Enabled = false;
             this.worker.RunWorkerAsync(config);
         }
 
@@ -217,7 +218,7 @@ namespace Dorvodor.USBLink2.GUI
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if ((bool)e.Result)
+            if (e.Error == null && (bool)e.Result)
             {
                 USBLink2Info config = this.configApplying;
                 usblink2Info.Name = config.Name;
@@ -244,6 +245,7 @@ namespace Dorvodor.USBLink2.GUI
             {
                 OnTaskStatusChanged(new TaskStatusChangedEventArgs(string.Empty, -1, TaskStatus.Failed));
                 MessageBox.Show(string.Format(Strings.WvlConfigFailMessage, Strings.Inline7), Strings.WvlConfigFailCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.buttonApply.Enabled = true;
             }
         }
 

@@ -239,8 +239,9 @@ namespace Dorvodor.USBLink2.GUI
             // once.
             OnTaskStatusChanged(new TaskStatusChangedEventArgs(Strings.TransferringFirmwareUpdate, 0, TaskStatus.Running));
 
-            // RunWorkerAsync throws InvalidOperationException if a previous transfer is still
-            // running on this worker.
+            // The button stays disabled until the transfer completes, so a second click cannot
+            // start the busy worker again.
+            this.buttonFlashFirmware.Enabled = false;
             this.worker.RunWorkerAsync(usblink2Info);
         }
 
@@ -263,7 +264,11 @@ namespace Dorvodor.USBLink2.GUI
         private void buttonFlashFirmware_Click(object sender, EventArgs e)
         {
             // The prompt shows the adapter name, the installed version and the text of
-            // labelNewVersion. Only Yes starts the update.
+            // labelNewVersion. Only Yes starts the update, and only for an adapter.
+            if (usblink2Info == null)
+            {
+                return;
+            }
             string message = string.Format(Strings.UpdateFirmwareMessage, usblink2Info.Name, usblink2Info.FirmwareVersion, this.labelNewVersion.Text);
             DialogResult result = MessageBox.Show(message, Strings.UpdateFirmwareCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result == DialogResult.Yes)
@@ -302,8 +307,9 @@ namespace Dorvodor.USBLink2.GUI
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // On failure only the status changes, because TransferUpdateFile has already shown the
-            // reason.
-            Boolean successful = (Boolean)e.Result;
+            // reason. A transfer that threw has no result and counts as failed.
+            this.buttonFlashFirmware.Enabled = true;
+            Boolean successful = (e.Error == null) && (Boolean)e.Result;
             if (successful == true)
             {
                 OnTaskStatusChanged(new TaskStatusChangedEventArgs(String.Empty, 100, TaskStatus.Idle));

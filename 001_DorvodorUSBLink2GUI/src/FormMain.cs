@@ -26,8 +26,7 @@ namespace Dorvodor.USBLink2.GUI
                 throw new ArgumentNullException("usblink2Manager");
             }
 
-            // ProductName and ProductVersion are joined with no separator between them.
-            this.Text = Application.ProductName + Application.ProductVersion;
+            this.Text = Application.ProductName + " " + Application.ProductVersion;
 
             usblink2Manager = usbLink2Manager;
 
@@ -314,7 +313,8 @@ namespace Dorvodor.USBLink2.GUI
 
             if (this.activeView == this.controlUsblink2View &&
                 this.controlUsblink2View.Usblink2Info.DeviceType != Usblink2DeviceType.PcMux &&
-                this.controlUsblink2View.Usblink2Info.DeviceType != Usblink2DeviceType.DiagBooster)
+                this.controlUsblink2View.Usblink2Info.DeviceType != Usblink2DeviceType.DiagBooster &&
+                this.controlUsblink2View.Usblink2Info.DeviceType != Usblink2DeviceType.INLINE7_AT_PCMUX)
             {
                 if (this.controlUsblink2View.Usblink2Info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
                 {

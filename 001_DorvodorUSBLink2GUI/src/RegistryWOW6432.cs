@@ -86,18 +86,18 @@ namespace Dorvodor.USBLink2.GUI
         public static string GetKeyValue(UIntPtr key, string valueName)
         {
             int lpType = 0;
-            // The value is read as text into a builder with capacity 1024.
+            // The value is read as text into a builder with capacity 1024; null when it is missing
+            // or does not fit.
             int lpcbData = 0x400;
             StringBuilder lpData = new StringBuilder(0x400);
-            RegQueryValueEx(key, valueName, null, ref lpType, lpData, ref lpcbData);
-            return lpData.ToString();
+            return RegQueryValueEx(key, valueName, null, ref lpType, lpData, ref lpcbData) == 0 ? lpData.ToString() : null;
         }
 
         [DllImport("advapi32.dll")]
         private static extern int RegSetValueEx(UIntPtr hKey, string lpValueName, int Reserved, RegistryValueKind dwType, byte[] lpData, int cbData);
         [DllImport("advapi32.dll")]
         private static extern int RegSetValueEx(UIntPtr hKey, string lpValueName, int Reserved, RegistryValueKind dwType, ref int lpData, int cbData);
-        [DllImport("advapi32.dll")]
+        [DllImport("advapi32.dll", CharSet = CharSet.Unicode)]
         private static extern int RegSetValueEx(UIntPtr hKey, string lpValueName, int Reserved, RegistryValueKind dwType, string lpData, int cbData);
         public static int SetKeyValue(UIntPtr key, string name, object value)
         {

@@ -73,9 +73,7 @@ namespace Dorvodor.USBLink2.GUI
         public TrayService()
         {
             this.exitToolStripMenuItem = new ToolStripMenuItem();
-            // The product name and assembly version are joined with no separator before being
-            // placed into the ExitApplication format.
-            this.exitToolStripMenuItem.Text = string.Format(Strings.ExitApplication, Application.ProductName + Assembly.GetExecutingAssembly().GetName().Version.ToString());
+            this.exitToolStripMenuItem.Text = string.Format(Strings.ExitApplication, Application.ProductName + " " + Assembly.GetExecutingAssembly().GetName().Version.ToString());
             this.exitToolStripMenuItem.Click += new EventHandler(this.exitToolStripMenuItem_Click);
 
             this.contextMenuStrip1 = new ContextMenuStrip();
