@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Dorvodor.USBLink2.Hardware;
 using Xunit;
@@ -51,6 +52,12 @@ namespace Dorvodor.Tests
 					Assert.Equal("USB200", added[0].SerialNumber);
 					Assert.Equal(Usblink2ConnectionType.Usb, added[0].ConnectionType);
 					Assert.Equal("Usb USB200", added[0].Name);
+					// Beacons of the same adapter over Wi-Fi leave it listed as a USB adapter.
+					using (StandIn.Network("USB200"))
+					{
+						System.Threading.Thread.Sleep(3000);
+						Assert.Equal(Usblink2ConnectionType.Usb, Assert.Single(manager.GetDetectedUsblink2s()).ConnectionType);
+					}
 				}
 				Assert.True(StandIn.WaitFor(() => removed.Count > 0, 10));
 				Assert.Equal("USB200", removed[0].SerialNumber);
@@ -99,10 +106,14 @@ namespace Dorvodor.Tests
 				WvlServerMode mode = WvlServerMode.None;
 				Assert.True(client.StartConfigSession(ref mode));
 				Assert.True(client.TransferFile(new MemoryStream(file), WvlTransferFileType.Firmware, "update.rpm"));
-				client.EndConfigSession();
 				Assert.True(progress.Count > 1);
 				Assert.True(progress.Last().TransferComplete);
 				Assert.Equal(file, File.ReadAllBytes(Path.Combine(adapter.Files, "update.rpm")));
+				// A stream not at its start runs out before its length: the transfer fails.
+				Task<bool> partial = Task.Run(() => client.TransferFile(new MemoryStream(file) { Position = 1000 }, WvlTransferFileType.Firmware, "part.rpm"));
+				Assert.True(partial.Wait(20000));
+				Assert.False(partial.Result);
+				client.EndConfigSession();
 			}
 		}
 	}

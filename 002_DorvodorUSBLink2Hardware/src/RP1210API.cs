@@ -16,7 +16,7 @@ namespace Dorvodor.USBLink2.Hardware
 		public const string CIL7_RP1210_DLL = "CIL7R32.DLL";
 
 		[DllImport(Rp1210Api.CIL7_RP1210_DLL, EntryPoint = "RP1210_ClientConnect")]
-		public static extern short RP1210_ClientConnect(uint hwndClient, short nDeviceID, string strProtocol, long lTxBufferSize, long lRxBufferSize, short nIsAppPacketizingIncomingMsgs);
+		public static extern short RP1210_ClientConnect(uint hwndClient, short nDeviceID, string strProtocol, int lTxBufferSize, int lRxBufferSize, short nIsAppPacketizingIncomingMsgs);
 
 		[DllImport(Rp1210Api.CIL7_RP1210_DLL, EntryPoint = "RP1210_ClientDisconnect")]
 		public static extern short RP1210_ClientDisconnect(short nClientID);

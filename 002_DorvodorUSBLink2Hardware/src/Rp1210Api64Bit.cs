@@ -11,7 +11,7 @@ namespace Dorvodor.USBLink2.Hardware
 		/// declarations to lay out the call.
 		/// </summary>
 		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
-		public static extern short RP1210_ClientConnect(uint hwndClient, short nDeviceID, string strProtocol, long lTxBufferSize, long lRxBufferSize, short nIsAppPacketizingIncomingMsgs);
+		public static extern short RP1210_ClientConnect(uint hwndClient, short nDeviceID, string strProtocol, int lTxBufferSize, int lRxBufferSize, short nIsAppPacketizingIncomingMsgs);
 
 		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
 		public static extern short RP1210_ClientDisconnect(short nClientID);

@@ -295,10 +295,9 @@ namespace Dorvodor.USBLink2.Hardware
                     }
                 }
             }
-            // This is also reached when both receives returned packets that did not match. In that
-            // case the method returns true with dataBytesRead left at 0, so callers that need data
-            // must check dataBytesRead themselves.
-            return true;
+            // Only a matching packet leaves the loop before both receives are used; two packets
+            // that did not match fail the call.
+            return ctr < 3;
         }
 
         /// <summary>
@@ -1095,9 +1094,8 @@ namespace Dorvodor.USBLink2.Hardware
 
             if (SendCommand(WvlConfigCommand.GetWirelessMode) && ReadCommand(WvlConfigCommand.GetWirelessMode, data, out dataBytesRead))
             {
-                // Only 1 byte is required here, but two are decoded. With a 1-byte reply, the
-                // second byte is whatever the zero-initialised buffer holds.
-                if (dataBytesRead >= 1)
+                // The mode is a two-byte big-endian value.
+                if (dataBytesRead >= 2)
                 {
                     short modeValue = IPAddress.NetworkToHostOrder(BitConverter.ToInt16(data, 0));
                     if (Enum.IsDefined(typeof(WirelessMode), (int)modeValue))
@@ -1200,10 +1198,10 @@ namespace Dorvodor.USBLink2.Hardware
                 while ((bytesSent < stream.Length) && isSuccessful)
                 {
                     isSuccessful = false;
-                    // A read returning 0 before stream.Length is reached would keep the loop
-                    // running with empty packets, so the stream must deliver its full length.
+                    // A read returning 0 before stream.Length is reached (a stream not at its
+                    // start) stops the loop short of the length, and the transfer fails.
                     bytesToSend = stream.Read(tempBuffer, 0, tempBuffer.Length);
-                    if (SendCommand(WvlConfigCommand.TransferFile, tempBuffer, (short)bytesToSend) && ReadCommand(WvlConfigCommand.TransferFile, null, out dataBytesRead))
+                    if (bytesToSend > 0 && SendCommand(WvlConfigCommand.TransferFile, tempBuffer, (short)bytesToSend) && ReadCommand(WvlConfigCommand.TransferFile, null, out dataBytesRead))
                     {
                         bytesSent += bytesToSend;
                         isSuccessful = true;

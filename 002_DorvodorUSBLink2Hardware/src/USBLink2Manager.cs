@@ -127,9 +127,12 @@ namespace Dorvodor.USBLink2.Hardware
 		{
 			List<USBLink2Info> wvls = new List<USBLink2Info>();
 
-			foreach (KeyValuePair<string, USBLink2Info> kvp in usblink2s)
+			lock (usblink2s)
 			{
-				wvls.Add(kvp.Value);
+				foreach (KeyValuePair<string, USBLink2Info> kvp in usblink2s)
+				{
+					wvls.Add(kvp.Value);
+				}
 			}
 
 			return wvls.ToArray();
@@ -733,8 +736,8 @@ namespace Dorvodor.USBLink2.Hardware
 				}
 			}
 
-			// This Invoke is outside the lock here, but callers such as the beacon handler already
-			// hold it. The owner thread must not wait on that lock, or both threads block.
+			// This Invoke is outside the lock, and callers call this without holding it, as the
+			// owner thread may be waiting on that lock.
 			if (owner.InvokeRequired)
 			{
 				owner.Invoke(new MethodInvoker(delegate { OnUsblink2Changed(new Usblink2EventArgs(usblink2Info)); }));
@@ -788,52 +791,59 @@ namespace Dorvodor.USBLink2.Hardware
 		/// </summary>
 		private void wvlListenerUdp_Usblink2BeaconReceived(object sender, WvlBeaconReceivedEventArgs e)
 		{
+			USBLink2Info hitWvl;
+			bool known;
+
 			// Need synchronization here as the Usblink2s dictionary also accessed in the main thread
+			// Only the look-up holds the lock: the reads and events below wait on the main thread,
+			// which may be waiting for this lock.
 			lock (usblink2s)
 			{
-				if (usblink2s.ContainsKey(e.SerialNumber))
+				known = usblink2s.TryGetValue(e.SerialNumber, out hitWvl);
+			}
+
+			if (known)
+			{
+				hitWvl.LastSeen = DateTime.Now;
+					
+				if (hitWvl.TattleTale != e.TattleTale)
 				{
-					USBLink2Info hitWvl = usblink2s[e.SerialNumber];
-					hitWvl.LastSeen = DateTime.Now;
-						
-					if (hitWvl.TattleTale != e.TattleTale)
+					// If the "TattleTale" has changed, the "Wvl" likely is now on a different AdHoc
+					// network. The "real" info needs to be re-read. (The WVL's Bluetooth name might have
+					// changed also.)
+					hitWvl.TattleTale = e.TattleTale;
+					// The address must be set before GetWvlConfiguration, because the client
+					// connects using this info.
+					hitWvl.IPAddress = e.IPAddress; // Need to update the IP address for subsequent "GetWvlConfiguration"
+					if (USBLink2Manager.GetWvlConfiguration(hitWvl) == true)
 					{
-						// If the "TattleTale" has changed, the "Wvl" likely is now on a different AdHoc
-						// network. The "real" info needs to be re-read. (The WVL's Bluetooth name might have
-						// changed also.)
-						hitWvl.TattleTale = e.TattleTale;
-						// The address must be set before GetWvlConfiguration, because the client
-						// connects using this info.
-						hitWvl.IPAddress = e.IPAddress; // Need to update the IP address for subsequent "GetWvlConfiguration"
-						if (USBLink2Manager.GetWvlConfiguration(hitWvl) == true)
-						{
-							UpdateWvl(hitWvl);
-						}
-					}
-					else
-					{
-						if (hitWvl.ConnectionType != Usblink2ConnectionType.Wireless || hitWvl.ServerMode != e.ServerMode)
-						{
-							hitWvl.ConnectionType = Usblink2ConnectionType.Wireless;
-							hitWvl.ServerMode = e.ServerMode;
-							UpdateWvl(hitWvl);
-						}
+						UpdateWvl(hitWvl);
 					}
 				}
 				else
 				{
-					USBLink2Info newWvl = new USBLink2Info();
-					newWvl.ConnectionType = Usblink2ConnectionType.Wireless;
-					newWvl.IPAddress = e.IPAddress;
-					newWvl.LastSeen = DateTime.Now;
-					newWvl.Name = e.Name;
-					newWvl.SerialNumber = e.SerialNumber;
-					newWvl.ServerMode = e.ServerMode;
-					newWvl.TattleTale = e.TattleTale;
-					if (USBLink2Manager.GetWvlConfiguration(newWvl) == true)
+					// An adapter also plugged in by USB stays listed as a USB adapter.
+					if (hitWvl.ConnectionType != Usblink2ConnectionType.Usb && (hitWvl.ConnectionType != Usblink2ConnectionType.Wireless || hitWvl.ServerMode != e.ServerMode))
 					{
-						AddUSBLink2(newWvl);
+						hitWvl.ConnectionType = Usblink2ConnectionType.Wireless;
+						hitWvl.ServerMode = e.ServerMode;
+						UpdateWvl(hitWvl);
 					}
+				}
+			}
+			else
+			{
+				USBLink2Info newWvl = new USBLink2Info();
+				newWvl.ConnectionType = Usblink2ConnectionType.Wireless;
+				newWvl.IPAddress = e.IPAddress;
+				newWvl.LastSeen = DateTime.Now;
+				newWvl.Name = e.Name;
+				newWvl.SerialNumber = e.SerialNumber;
+				newWvl.ServerMode = e.ServerMode;
+				newWvl.TattleTale = e.TattleTale;
+				if (USBLink2Manager.GetWvlConfiguration(newWvl) == true)
+				{
+					AddUSBLink2(newWvl);
 				}
 			}
 		}
@@ -853,11 +863,12 @@ namespace Dorvodor.USBLink2.Hardware
 						remove = true;
 					}
 				}
+			}
 
-				if (remove == true)
-				{
-					RemoveWvl(e.USBLink2Info);
-				}
+			// Outside the lock, as RemoveWvl waits on the main thread.
+			if (remove == true)
+			{
+				RemoveWvl(e.USBLink2Info);
 			}
 		}
 
@@ -884,17 +895,20 @@ namespace Dorvodor.USBLink2.Hardware
 
 						if (USBLink2Manager.GetWvlConfiguration(this.usbWvl) == true)
 						{
-							// Need synchronization here as the Wvls dictionary also accessed in the main thread
+							// Need synchronization here as the Wvls dictionary also accessed in the main thread;
+							// the events are raised outside the lock, as they wait on the main thread.
+							bool known;
 							lock (usblink2s)
 							{
-								if (usblink2s.ContainsKey(this.usbWvl.SerialNumber))
-								{
-									UpdateWvl(this.usbWvl);
-								}
-								else
-								{
-									AddUSBLink2(this.usbWvl);
-								}
+								known = usblink2s.ContainsKey(this.usbWvl.SerialNumber);
+							}
+							if (known)
+							{
+								UpdateWvl(this.usbWvl);
+							}
+							else
+							{
+								AddUSBLink2(this.usbWvl);
 							}
 						}
 						else
@@ -942,12 +956,14 @@ namespace Dorvodor.USBLink2.Hardware
 						{
 							if (this.usbWvl != null)
 							{
+								bool known;
 								lock(usblink2s)
 								{
-									if (usblink2s.ContainsKey(this.usbWvl.SerialNumber.Trim()))
-									{
-										UpdateWvl(this.usbWvl);
-									}
+									known = usblink2s.ContainsKey(this.usbWvl.SerialNumber.Trim());
+								}
+								if (known)
+								{
+									UpdateWvl(this.usbWvl);
 								}
 							}
 						}

@@ -119,6 +119,12 @@ namespace Dorvodor.USBLink2.Hardware
 			uint bytesSent = 0;
 
 			short status = 0;
+			if(offset != 0)
+			{
+				byte[] message = new byte[length];
+				Array.Copy(buffer, offset, message, 0, length);
+				buffer = message;
+			}
 			if(IntPtr.Size != 8)
 			{
 				status = Rp1210Api.RP1210_SendMessage(this.clientid, buffer, (short)length, 0, 0);
@@ -127,9 +133,7 @@ namespace Dorvodor.USBLink2.Hardware
 			{
 				status = Rp1210Api64Bit.RP1210_SendMessage(clientid, buffer, (short)length, 0, 0);
 			}
-			// bytesSent becomes the requested length whatever the status is, so a failed send
-			// still reports full length.
-			bytesSent = (uint)length;
+			// A failed send reports no bytes sent.
 			if(status == 0) bytesSent = (uint)length;
 			Debug.WriteLine(string.Format("WvlCommUsb.Send: ClientID={0}, Length={1}, Hex: {2}", this.clientid, length, GetHexBufferString(buffer, bytesSent)));
 
@@ -171,7 +175,8 @@ namespace Dorvodor.USBLink2.Hardware
 				else
 				{
 					// Empty reads of up to 4 bytes are retried every 50 ms. With a 2000 ms timeout
-					// that is about 41 tries, and then the last status is returned.
+					// that is about 41 tries, and then 0 is returned, as nothing was copied.
+					status = 0;
 					Thread.Sleep(50);
 					loopTimeWaited += 50;
 				}

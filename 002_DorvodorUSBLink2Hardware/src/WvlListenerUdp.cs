@@ -116,14 +116,14 @@ namespace Dorvodor.USBLink2.Hardware
 			{
 				listenThread.Abort();
 				listenThread.Join();
-				listenThread = null;
 			}
+			listenThread = null;
 			if(monitorThread != null && monitorThread.IsAlive)
 			{
 				monitorThread.Abort();
 				monitorThread.Join();
-				monitorThread = null;
 			}
+			monitorThread = null;
 			lock(wvls)
 			{
 				wvls.Clear();
@@ -216,11 +216,12 @@ namespace Dorvodor.USBLink2.Hardware
 				{
 					exitLoop = false;
 					// Stop's close fails the receive with Interrupted on Windows and TimedOut under
-					// Mono: with running cleared, either leaves quietly.
-					if((SocketError)se.SocketErrorCode == SocketError.Interrupted || !running)
+					// Mono: with running cleared, either leaves quietly. A datagram too long for a
+					// beacon is dropped and listening goes on.
+					if((SocketError)se.SocketErrorCode == SocketError.Interrupted || (SocketError)se.SocketErrorCode == SocketError.MessageSize || !running)
 					{
-						// After an interrupt, the loop rebinds only while the listener is still
-						// running.
+						// After an interrupt or a long datagram, the loop rebinds only while the
+						// listener is still running.
 						exitLoop = running;
 					}
 					else
@@ -306,10 +307,9 @@ namespace Dorvodor.USBLink2.Hardware
 					values[3], serverMode);
 			lock(wvls)
 			{
-				// For a known serial only LastSeen is updated. Changes to the name, IP or mode in
-				// later beacons are not stored, although the event still reports them.
+				// A known serial is replaced by the new beacon's values, seen now.
 				if(wvls.ContainsKey(usb.SerialNumber))
-					wvls[usb.SerialNumber].LastSeen = DateTime.Now;
+					wvls[usb.SerialNumber] = usb;
 				else
 					wvls.Add(usb.SerialNumber, usb);
 			}

@@ -192,12 +192,12 @@ namespace Dorvodor.USBLink2.Hardware
 
 		public void Stop(bool simulateDetach)
 		{
+			// The flag is raised before the disconnect, so the status loop exits on its next check
+			// instead of reconnecting, and the broadcast listener ends too, also when the status
+			// loop has already ended on its own.
+			m_bStop = true;
 			if((hardwareStatusThread != null) && (hardwareStatusThread.IsAlive))
 			{
-				// The flag is raised before the disconnect, so the status loop exits on its next
-				// check instead of reconnecting.
-				m_bStop = true;
-
 				if(IntPtr.Size != 8)
 				{
 					Rp1210Api.RP1210_ClientDisconnect(clientID);
@@ -206,9 +206,16 @@ namespace Dorvodor.USBLink2.Hardware
 				{
 					Rp1210Api64Bit.RP1210_ClientDisconnect(clientID);
 				}
+				// The next Start connects a new client.
+				clientID = 128;
 
 				hardwareStatusThread.Join();
-				hardwareStatusThread = null;
+			}
+			hardwareStatusThread = null;
+			if(settingsChangeBroadcastListenerThread != null)
+			{
+				settingsChangeBroadcastListenerThread.Join();
+				settingsChangeBroadcastListenerThread = null;
 			}
 
 			//If sensitivity switch is turned off after attached device, need to manually detach the device.
@@ -245,6 +252,10 @@ namespace Dorvodor.USBLink2.Hardware
 			if(disposing)
 			{
 				this.Stop(false);
+				if(evListentoWiFiSettingsChangeBroadcast != null)
+				{
+					evListentoWiFiSettingsChangeBroadcast.Close();
+				}
 			}
 		}
 
@@ -272,11 +283,14 @@ namespace Dorvodor.USBLink2.Hardware
 		protected virtual void OnSettingsChangedBroadcastMsgRecevied()
 		{
 			// This mirrors DeviceDetach: the event fires only while exactly one device is known.
-			if(this.deviceList.Count == 1)
+			lock(deviceList)
 			{
-				UsbDevice device = this.deviceList[0];
-				if(device != null && this.SettingsChangeBroadcastReceived != null)
-					this.SettingsChangeBroadcastReceived(this, new DeviceAttachedEventArgs(device));
+				if(this.deviceList.Count == 1)
+				{
+					UsbDevice device = this.deviceList[0];
+					if(device != null && this.SettingsChangeBroadcastReceived != null)
+						this.SettingsChangeBroadcastReceived(this, new DeviceAttachedEventArgs(device));
+				}
 			}
 		}
 
@@ -328,8 +342,8 @@ namespace Dorvodor.USBLink2.Hardware
 						status = Rp1210Api64Bit.RP1210_GetHardwareStatus(clientID, returnVal, (short)returnVal.Length, 0);
 					}
 
-					// Status 148 ends the loop entirely, leaving the thread finished while m_bStop
-					// is still false.
+					// Status 148 ends the loop entirely; Stop still ends the broadcast listener
+					// and lets Start begin polling again.
 					if(status == 148)
 					{
 						//The other client is connected and active.

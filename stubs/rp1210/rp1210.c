@@ -73,7 +73,7 @@ static void clear(client_t *c)
     c->have = 0;
 }
 
-short RP1210_ClientConnect(unsigned hwnd, short device, const char *protocol, long tx, long rx, short packetize)
+short RP1210_ClientConnect(unsigned hwnd, short device, const char *protocol, int32_t tx, int32_t rx, short packetize)
 {
     (void)hwnd; (void)tx; (void)rx; (void)packetize;
     int vehicle = strcasecmp(protocol ? protocol : "", "USBWIFISETTINGS") != 0;
