@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using Dorvodor.USBLink2.Hardware;
 using Xunit;
@@ -110,9 +109,11 @@ namespace Dorvodor.Tests
 				Assert.True(progress.Last().TransferComplete);
 				Assert.Equal(file, File.ReadAllBytes(Path.Combine(adapter.Files, "update.rpm")));
 				// A stream not at its start runs out before its length: the transfer fails.
-				Task<bool> partial = Task.Run(() => client.TransferFile(new MemoryStream(file) { Position = 1000 }, WvlTransferFileType.Firmware, "part.rpm"));
-				Assert.True(partial.Wait(20000));
-				Assert.False(partial.Result);
+				bool partial = true;
+				System.Threading.Thread transfer = new System.Threading.Thread(() => partial = client.TransferFile(new MemoryStream(file) { Position = 1000 }, WvlTransferFileType.Firmware, "part.rpm")) { IsBackground = true };
+				transfer.Start();
+				Assert.True(transfer.Join(20000));
+				Assert.False(partial);
 				client.EndConfigSession();
 			}
 		}

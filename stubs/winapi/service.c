@@ -2,7 +2,8 @@
  * Stand-in for the Windows functions the update service (003) imports to start its user agent on
  * the signed-in user's desktop: WTSGetActiveConsoleSessionId (kernel32), WTSQueryUserToken
  * (wtsapi32), CreateProcessAsUser (advapi32, strings in UTF-8 as Mono passes CharSet.Auto here),
- * WaitForInputIdle (user32) and SetServiceStatus (advapi32).
+ * WaitForInputIdle (user32), SetServiceStatus (advapi32) and CloseHandle (kernel32), which
+ * releases a user token (the only handle the service closes).
  * This machine has one console session, 1, signed in by the user this process runs as; that
  * session's token stands for this user. CreateProcessAsUser starts the named program for that
  * user as a process of its own (new session, not a child of the caller), with the caller's
@@ -139,6 +140,12 @@ int CreateProcessAsUser(void *token, const char *application, const char *comman
 }
 
 /* A process is idle when it sleeps and has used no processor time since the last look. */
+int CloseHandle(void *handle)
+{
+    free(handle);
+    return 1;
+}
+
 uint32_t WaitForInputIdle(void *process, uint32_t milliseconds)
 {
     char path[64], line[1024];

@@ -43,6 +43,9 @@ namespace Dorvodor.USBLink2.Update
         [DllImport("user32.dll")]
         private static extern UInt32 WaitForInputIdle(IntPtr hProcess, UInt32 dwMilliseconds);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr hObject);
+
         #region Structs and Enums
         /// <summary>
         /// Field order and the sequential layout must match the native STARTUPINFO, because the
@@ -162,6 +165,7 @@ namespace Dorvodor.USBLink2.Update
                 {
                     myEventLog.WriteEntry("Dorvodor USB-Link 2 update service : Creating Process failed for Application " + USBLink2DrvUpdSvc.UserAgentApp, EventLogEntryType.Error);
                 }
+                CloseHandle(hUserToken);
             }
             return bResult;
         }

@@ -152,6 +152,7 @@ namespace Dorvodor.USBLink2.Update
                 {
                     myEventLog.WriteEntry((myEventLog.Source + " => " + "Stopping service in uninstall threw exception " + ex.Message));
                 }
+                USBLink2DrvUpdSvc.Close();
             }
             try
             {
@@ -210,7 +211,8 @@ namespace Dorvodor.USBLink2.Update
 
                         String prevStatus = "";
                         // Logs a status only when it differs from the previous poll, not on every
-                        // pass.
+                        // pass. A service that fails while starting is back at Stopped, which ends
+                        // the wait.
                         while (status != "Running")
                         {
                             if (status != prevStatus)
@@ -220,8 +222,12 @@ namespace Dorvodor.USBLink2.Update
                             prevStatus = status;
                             service.Refresh();
                             status = service.Status.ToString();
+                            if (status == "Stopped")
+                            {
+                                break;
+                            }
                         }
-                        myEventLog.WriteEntry((myEventLog.Source + " =>" + "Service Started!!"));
+                        myEventLog.WriteEntry((myEventLog.Source + " =>" + (status == "Running" ? "Service Started!!" : "Status: " + status)));
                     }
                     else
                     {
@@ -234,6 +240,7 @@ namespace Dorvodor.USBLink2.Update
                         }
                         myEventLog.WriteEntry((myEventLog.Source + " => " + "Service Stopped!!"));
                     }
+                    service.Close();
                 }
             }
             catch (Exception ex)
@@ -283,6 +290,7 @@ namespace Dorvodor.USBLink2.Update
                         }
                         myEventLog.WriteEntry((myEventLog.Source + " => " + "Service Stopped!!"));
                     }
+                    service.Close();
                 }
             }
             catch (Exception ex)
