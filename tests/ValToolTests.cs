@@ -68,6 +68,14 @@ namespace Dorvodor.Tests
 		}
 
 		[Fact]
+		public void DriversIniWithoutADeviceLeavesTheTestOff()
+		{
+			File.WriteAllText(Path.Combine(Application.StartupPath, "drivers32.ini"), "[Other]\r\nDriver=other\r\n");
+			OnDialog<Form>(box => box.Close(), "MessageBoxForm");
+			WithForm(form => Assert.False(Find<Button>(form, "btnTest").Enabled));
+		}
+
+		[Fact]
 		public void StartTestConnectsAndLogsTheBus()
 		{
 			WithForm(form =>
@@ -133,6 +141,16 @@ namespace Dorvodor.Tests
 			Assert.Equal(";$FILEVERSION=1.3", lines[0]);
 			Assert.Contains(lines, l => l.EndsWith("J1939     250 kbps"));
 			Assert.True(lines.Count(l => l.Contains(" Rx    0CF00400 -  8    F0 7D ")) >= 1);
+			// Without a Desktop to write to, Record reports it and does not start.
+			Directory.Delete(desktop, true);
+			WithForm(form =>
+			{
+				Click(form, "btnTest");
+				OnDialog<Form>(box => box.Close(), "MessageBoxForm");
+				Click(form, "btnRecord");
+				Assert.True(Find<Button>(form, "btnRecord").Visible);
+			});
+			Directory.CreateDirectory(desktop);
 		}
 
 		[Fact]
@@ -227,12 +245,12 @@ namespace Dorvodor.Tests
 		}
 
 		/// <summary>Acts on the dialog of type T once it is shown (from within its modal loop).</summary>
-		private static void OnDialog<T>(Action<T> act) where T : Form
+		private static void OnDialog<T>(Action<T> act, string typeName = null) where T : Form
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
 			timer.Tick += (s, e) =>
 			{
-				T dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
+				T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => typeName == null || f.GetType().Name == typeName);
 				if (dlg == null) return;
 				timer.Stop();
 				timer.Dispose();

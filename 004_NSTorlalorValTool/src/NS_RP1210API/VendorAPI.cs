@@ -493,8 +493,11 @@ namespace NS_RP1210API
 			if(m_eLastError != RP1210ErrorCodes.NO_ERRORS)
 			{
                 // Close nulls the device and protocol arrays, so Initialize on this instance
-                // returns API_FUNCTIONS_NOT_INITIALIZED from then on.
+                // returns API_FUNCTIONS_NOT_INITIALIZED from then on. It also clears the last
+                // error, which is kept.
+                RP1210ErrorCodes eError = m_eLastError;
                 Close();
+                m_eLastError = eError;
             }
         }
 
@@ -505,6 +508,11 @@ namespace NS_RP1210API
 		{
 			if(m_hDLL != 0)
 				FreeLibrary(m_hDLL);		//free the vendor library
+			if(lib != null)
+			{
+				lib.Dispose();				//free the vendor library loaded by Initialize
+				lib = null;
+			}
 			
 			// This clears devices, protocols, the delegates and the initialized flag. The vendor
 			// file, vendor name and debug settings are kept.
@@ -580,8 +588,10 @@ namespace NS_RP1210API
             }
 
             // On success GetConfigsFromPointer has already freed and zeroed param, so this only
-            // runs when the driver call failed. An empty List also leaves param at zero.
+            // runs when the driver call failed, and frees both blocks. An empty List also leaves
+            // param at zero.
             if(param != IntPtr.Zero) {
+                Marshal.FreeHGlobal(((SConfigList)Marshal.PtrToStructure(param, typeof(SConfigList))).ListPtr);
                 Marshal.FreeHGlobal(param);
             }
         }
@@ -1269,9 +1279,9 @@ namespace NS_RP1210API
                 string l_strFormattedMinutes = string.Format("{0:G}", l_iMinutes);
                 string l_strFormattedSeconds = string.Format("{0:G}", l_iSeconds);
                 string l_strFormattedMicroseconds = string.Format("{0:G}", l_iMilliseconds);
-                // The extra digit is "5" when the millisecond count is odd and "0" when even. With
-                // the default weight 1, 5000 ticks give 5 ms and print as "00:00:00.0055".
-                string l_5Trailing = ((l_iTimeStampConverted & 1) > 0) ? "5" : "0";
+                // The extra digit is the tenths of a millisecond. With the default weight 1, 5000
+                // ticks give 5 ms and print as "00:00:00.0050".
+                string l_5Trailing = ((ulong)((uint)L_iTimeStamp * l_dTimestampUnit * 10) % 10).ToString();
 
                 // Always display hours, minutes and seconds
                 string strFormattedTS = l_strFormattedHours.PadLeft(2, '0') + ":" +

@@ -71,7 +71,7 @@ namespace NS_TorlalorValTool
                     if (!titleSet)
                     {
                         /* Let the user know which client is connected (once per connection) */
-                        this.Text += " - Client " + mainForm.ClientID.ToString(CultureInfo.CurrentCulture);
+                        this.Invoke((MethodInvoker)(() => this.Text += " - Client " + mainForm.ClientID.ToString(CultureInfo.CurrentCulture)));
                         titleSet = true;
                     }
 
@@ -105,7 +105,7 @@ namespace NS_TorlalorValTool
                 {
                     if (titleSet)
                     {
-                        this.Text = this.dlgTitle;
+                        this.Invoke((MethodInvoker)(() => this.Text = this.dlgTitle));
                         titleSet = false;
                     }
                     ClearData();
@@ -124,10 +124,11 @@ namespace NS_TorlalorValTool
             short status = mainForm.Vendor.DoIoctl(mainForm.ClientID, ioctlID, ref List);
             if (status != (short)ReturnValue.NOERROR && showError)
             {
-                MessageBox.Show(this, "RP1210 " + Strings.APP_ERROR + ": " +
+                // Shown on the UI thread, also for a request of the polling thread.
+                this.Invoke((MethodInvoker)(() => MessageBox.Show(this, "RP1210 " + Strings.APP_ERROR + ": " +
                          mainForm.DisplayError(status, false) + ".",
                          this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning,
-                         MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
+                         MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign)));
             }
             return status;
         }
@@ -277,9 +278,8 @@ namespace NS_TorlalorValTool
                     case BusStatsParams.CAN_BIT_0_ERROR:
                     case BusStatsParams.CAN_CRC_ERROR:
                         checkerrors += curvalue;
-                        // Individual error kinds only feed the fallback total; their rows are not
-                        // updated here.
-                        doTotal = false;
+                        // Individual error kinds feed the fallback total and show in their rows.
+                        doTotal = true;
                         break;
                     case BusStatsParams.CAN_TOT_ERROR:
                         errors = curvalue;
@@ -315,7 +315,7 @@ namespace NS_TorlalorValTool
                 if (index == BusStatsParams.CAN_ACK_ERROR)
                 {
                     checkerrors += curvalue;
-                    doTotal = false;
+                    doTotal = true;
                 }
                 else
                 {

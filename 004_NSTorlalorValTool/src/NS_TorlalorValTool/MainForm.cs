@@ -82,6 +82,8 @@ namespace NS_TorlalorValTool
       string m_strLogFile = string.Empty;
       bool m_bIsRecording = false;
       StreamWriter m_fLogFile;
+      // Held while the writer is created, written or closed: the read thread writes it.
+      readonly object m_logLock = new object();
       DateTime startTime;
 
 
@@ -91,9 +93,8 @@ namespace NS_TorlalorValTool
       {
          InitializeComponent();
 
-         // The read thread fills lbSnifferWindow and lbVehInfo directly, not through Invoke (only
-         // lbLogWindow's writes go to the UI thread). Turning this check off stops those writes
-         // from throwing InvalidOperationException while debugging.
+         // The read thread's list writes go to the UI thread. This check stays off as the tool
+         // shipped with it.
          Control.CheckForIllegalCrossThreadCalls = false;
 
          m_TitleText = this.Text;
@@ -185,8 +186,8 @@ namespace NS_TorlalorValTool
       }
 
       /// <summary>
-      /// Returns false only when the INI yields no sections. When sections exist but none has a
-      /// Device entry, it still returns true with devicesFromFile null.
+      /// Returns false when the INI yields no sections or none has a Device entry; devicesFromFile
+      /// is then null.
       /// </summary>
       private bool ReadDataFromIniFile(out DeviceValues[] devicesFromFile)
       {
@@ -222,7 +223,7 @@ namespace NS_TorlalorValTool
             devicesFromFile = null;
          }
 
-         return true;
+         return devicesFromFile != null;
       }
 
 
@@ -276,6 +277,13 @@ namespace NS_TorlalorValTool
 
       private void PopulateVehicleInfo()
       {
+         // The read thread's parsers call this too: the list is filled on the UI thread.
+         if (this.InvokeRequired)
+         {
+            this.BeginInvoke(new MethodInvoker(PopulateVehicleInfo));
+            return;
+         }
+
          lbVehInfo.Items.Clear();
 
          string vehMakeTabs = Strings.APP_VEH_MAKE_TABS.Replace("@", "\t");
@@ -377,6 +385,7 @@ namespace NS_TorlalorValTool
          uint bytesReturned = NativeMethods.GetPrivateProfileSectionNames(pReturnedString, MAX_BUFFER, Application.StartupPath + "\\" + DriverIniFile);
          if (bytesReturned == 0)
          {
+            Marshal.FreeCoTaskMem(pReturnedString);
             return null;
          }
 
@@ -452,6 +461,7 @@ namespace NS_TorlalorValTool
             {
                string[] ver = ((string)key.GetValue("DisplayVersion")).Split(' ');
                this.lblVersionDrivers.Text = "v " + ver[0];
+               key.Close();
             }
          }
          else
@@ -596,7 +606,7 @@ namespace NS_TorlalorValTool
          DisplayBaudRate();
          byte[] byArray = { 1 };
          Int16 sRet = m_vendor.RP1210_SendCommand(16, m_sClientID, byArray, 1);
-         // The read thread starts only after both commands succeed. A failure of the first command
+         // The read thread starts only after both commands succeed. A failure of either command
          // tears the new connection down again.
          if (sRet == (short)RP1210ErrorCodes.ERR_NOERRORS)
          {
@@ -616,10 +626,11 @@ namespace NS_TorlalorValTool
                }
             }
          }
-         else
+         if (sRet != (short)RP1210ErrorCodes.ERR_NOERRORS)
          {
             DisplayError(sRet, true);
             Disconnect(this.btnTest, new FormClosingEventArgs(CloseReason.None, false));
+            return false;
          }
 
          // Three identical commands differing only in their identifier bytes. The data bytes are
@@ -780,8 +791,7 @@ namespace NS_TorlalorValTool
                   {
                      m_messages = this.FormatMessage(true, true, true, m_byRxBuff, nBytes).Split(' ');
                      // Shorter splits cannot fill the header elements CreateVectorMessage reads,
-                     // so they are not shown. vectorMessage then keeps the previous frame's text
-                     // for the recording step below.
+                     // so they are neither shown nor recorded.
                      if (m_messages.Length >= 8)
                      {
                         vectorMessage = CreateVectorMessage(++currentMessageNumber, m_messages);
@@ -793,6 +803,7 @@ namespace NS_TorlalorValTool
                      AddMessageToLogWindow(this.strbBusMessage.ToString());
                   }
 
+                  lock (m_logLock)
                   if (m_bIsRecording && m_fLogFile != null)
                   {
                      // J1708 lines are recorded as the driver's formatted text, and J1939/CAN
@@ -801,7 +812,7 @@ namespace NS_TorlalorValTool
                      {
                         m_fLogFile.WriteLine(strbBusMessage.ToString());
                      }
-                     else if (m_eProtocol == Protocols.J1939 || m_eProtocol == Protocols.CAN)
+                     else if ((m_eProtocol == Protocols.J1939 || m_eProtocol == Protocols.CAN) && m_messages.Length >= 8)
                      {
                         m_fLogFile.WriteLine(vectorMessage);
                      }
@@ -818,7 +829,8 @@ namespace NS_TorlalorValTool
                      {
                         m_ItemsSeen.Add(m_byRxBuff[DEFAULT_MID_OFFSET]);
                         string strByte = string.Format("0x{0:X2}", m_byRxBuff[DEFAULT_MID_OFFSET]);
-                        lbSnifferWindow.Items.Add(strByte.PadLeft(3) + " - " + MIDs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
+                        string sniffed = strByte.PadLeft(3) + " - " + MIDs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]);
+                        this.BeginInvoke((MethodInvoker)(() => lbSnifferWindow.Items.Add(sniffed)));
                      }
                      ParseMessage(m_byRxBuff, (UInt16)nBytes);
                   }
@@ -830,7 +842,8 @@ namespace NS_TorlalorValTool
                      if (!m_ItemsSeen.Contains(m_byRxBuff[DEFAULT_MID_OFFSET]))
                      {
                         m_ItemsSeen.Add(m_byRxBuff[DEFAULT_MID_OFFSET]);
-                        lbSnifferWindow.Items.Add(m_byRxBuff[DEFAULT_MID_OFFSET].ToString().PadLeft(3) + " - " + SAs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]));
+                        string sniffed = m_byRxBuff[DEFAULT_MID_OFFSET].ToString().PadLeft(3) + " - " + SAs.GetDescription(m_byRxBuff[DEFAULT_MID_OFFSET]);
+                        this.BeginInvoke((MethodInvoker)(() => lbSnifferWindow.Items.Add(sniffed)));
                      }
                      ParseMessageJ1939(m_byRxBuff, (UInt16)nBytes);
                   }
@@ -1187,12 +1200,12 @@ namespace NS_TorlalorValTool
       }
 
       /// <summary>
-      /// strVIN must be at least three characters long, because Substring(0, 3) throws otherwise.
-      /// The first three characters pick the make, and anything not listed shows as unknown.
+      /// The first three characters pick the make, and anything not listed, a VIN shorter than
+      /// three characters included, shows as unknown.
       /// </summary>
       private void SetVehicleMake(string strVIN)
       {
-         switch (strVIN.Substring(0, 3))
+         switch (strVIN.Length < 3 ? strVIN : strVIN.Substring(0, 3))
          {
             case "1M1":
             case "1M2":
@@ -1630,6 +1643,11 @@ namespace NS_TorlalorValTool
          {
             multiSectionMessage.numberOfDataBytes = byData[++indexToStart];
             nDataBytes--;
+            indexToStart++;
+         }
+         else
+         {
+            // The data bytes follow the total count.
             indexToStart++;
          }
 
@@ -2185,8 +2203,11 @@ namespace NS_TorlalorValTool
 
          if (m_fLogFile != null)
          {
-            m_fLogFile.Close();
-            m_fLogFile = null;
+            lock (m_logLock)
+            {
+               m_fLogFile.Close();
+               m_fLogFile = null;
+            }
 
             string newLogFile = SaveLogFile(m_strLogFile);
             // A change of case only is not treated as a rename. If the move fails, the log stays
@@ -2218,6 +2239,7 @@ namespace NS_TorlalorValTool
          {
             // An existing writer is reused. Only m_btnStop_Click closes it and sets it back to
             // null.
+            lock (m_logLock)
             if (m_fLogFile == null)
             {
                m_fLogFile = File.CreateText(m_strLogFile.ToString());
@@ -2227,8 +2249,10 @@ namespace NS_TorlalorValTool
                }
             }
          }
-         catch (FileLoadException ex)
+         catch (Exception ex)
          {
+            // No log file: nothing is recorded.
+            m_bIsRecording = false;
             System.Windows.Forms.MessageBox.Show(this, ex.Message, this.TitleText, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
             return;
          }

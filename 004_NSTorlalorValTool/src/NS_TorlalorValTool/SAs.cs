@@ -170,7 +170,7 @@ namespace NS_TorlalorValTool
             Strings.TRAILER_1_CARGO,    //204
             Strings.TRAILER_1_CHASSIS_SUSP, //205
             Strings.OTHER_TRAILER_1_DEV,//206
-            Strings.OTHER_TRAILER_2_DEV,//207
+            Strings.OTHER_TRAILER_1_DEV,//207
         };
         /// <summary>
         /// Must hold exactly 24 entries, with position equal to address minus 232, so that 255
