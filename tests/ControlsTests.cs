@@ -40,6 +40,21 @@ namespace Dorvodor.Tests
 		}
 
 		[Fact]
+		public void FadingFormWithoutFadeInClosesItself()
+		{
+			using (FadingForm form = new FadingForm { AutoClose = true, AutoCloseDuration = 200 })
+			{
+				form.Show();
+				for (int i = 0; i < 100 && form.Visible; i++)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(20);
+				}
+				Assert.False(form.Visible);
+			}
+		}
+
+		[Fact]
 		public void AdapterReportedThroughAnotherInfoIsFoundAndRemovedBySerialNumber()
 		{
 			using (Usblink2TreeView tree = new Usblink2TreeView())

@@ -169,6 +169,10 @@ namespace Dorvodor.USBLink2.Controls {
         showing = true;
         this.timerFade.Start();
       }
+      else if (autoClose) {
+        // Without a fade-in the form is fully shown at once.
+        this.timerAutoClose.Start();
+      }
 
       base.OnLoad(e);
     }
@@ -229,7 +233,7 @@ namespace Dorvodor.USBLink2.Controls {
           }
           else {
             this.timerFade.Stop();
-            // The auto-close timer is started only here, after a fade-in reaches full opacity.
+            // With a fade-in, the auto-close timer starts once full opacity is reached.
             if ((opacity >= 1.0d) && autoClose) {
               this.timerAutoClose.Start();
             }
