@@ -804,17 +804,19 @@ namespace NS_TorlalorValTool
                   }
 
                   lock (m_logLock)
-                  if (m_bIsRecording && m_fLogFile != null)
                   {
-                     // J1708 lines are recorded as the driver's formatted text, and J1939/CAN
-                     // lines in the vector layout. Other protocols are displayed but not recorded.
-                     if (m_eProtocol == Protocols.J1708)
+                     if (m_bIsRecording && m_fLogFile != null)
                      {
-                        m_fLogFile.WriteLine(strbBusMessage.ToString());
-                     }
-                     else if ((m_eProtocol == Protocols.J1939 || m_eProtocol == Protocols.CAN) && m_messages.Length >= 8)
-                     {
-                        m_fLogFile.WriteLine(vectorMessage);
+                        // J1708 lines are recorded as the driver's formatted text, and J1939/CAN
+                        // lines in the vector layout. Other protocols are displayed but not recorded.
+                        if (m_eProtocol == Protocols.J1708)
+                        {
+                           m_fLogFile.WriteLine(strbBusMessage.ToString());
+                        }
+                        else if ((m_eProtocol == Protocols.J1939 || m_eProtocol == Protocols.CAN) && m_messages.Length >= 8)
+                        {
+                           m_fLogFile.WriteLine(vectorMessage);
+                        }
                      }
                   }
                }
@@ -2240,12 +2242,14 @@ namespace NS_TorlalorValTool
             // An existing writer is reused. Only m_btnStop_Click closes it and sets it back to
             // null.
             lock (m_logLock)
-            if (m_fLogFile == null)
             {
-               m_fLogFile = File.CreateText(m_strLogFile.ToString());
-               if (m_eProtocol == Protocols.J1939 || m_eProtocol == Protocols.CAN)
+               if (m_fLogFile == null)
                {
-                  AddFileHeader(m_eProtocol);
+                  m_fLogFile = File.CreateText(m_strLogFile.ToString());
+                  if (m_eProtocol == Protocols.J1939 || m_eProtocol == Protocols.CAN)
+                  {
+                     AddFileHeader(m_eProtocol);
+                  }
                }
             }
          }
