@@ -45,12 +45,7 @@ namespace Dorvodor.Tests
 			using (FadingForm form = new FadingForm { AutoClose = true, AutoCloseDuration = 200 })
 			{
 				form.Show();
-				for (int i = 0; i < 100 && form.Visible; i++)
-				{
-					Application.DoEvents();
-					System.Threading.Thread.Sleep(20);
-				}
-				Assert.False(form.Visible);
+				Assert.True(ValToolTests.Pump(() => !form.Visible, 2));
 			}
 		}
 

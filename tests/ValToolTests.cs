@@ -234,7 +234,7 @@ namespace Dorvodor.Tests
 		}
 
 		/// <summary>Runs the message loop until the condition holds or the time is up.</summary>
-		private static bool Pump(Func<bool> condition, int seconds)
+		internal static bool Pump(Func<bool> condition, int seconds)
 		{
 			for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(20))
 			{

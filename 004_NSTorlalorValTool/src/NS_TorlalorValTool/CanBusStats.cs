@@ -312,15 +312,12 @@ namespace NS_TorlalorValTool
                 index = (BusStatsParams)conf.Parameter;
                 curvalue = (double)conf.Value;
 
+                // ACK errors also feed the fallback total; every row is shown.
                 if (index == BusStatsParams.CAN_ACK_ERROR)
                 {
                     checkerrors += curvalue;
-                    doTotal = true;
                 }
-                else
-                {
-                    doTotal = true;
-                }
+                doTotal = true;
                 if (doTotal == true)
                 {
                     UpdateStatDisplay(index, curvalue);
