@@ -70,16 +70,16 @@ namespace Dorvodor.USBLink2.Hardware
 
             // In MicroAP mode the TCP connection uses the MicroAP address instead of the normal IP
             // address.
-            string m_ipaddress = this.usblink2Info.IPAddress;
-            if (usblink2Info.OperatingMode == USBLink2.Hardware.OperatingMode.MicroAP)
+            string ipAddress = this.usblink2Info.IPAddress;
+            if (usblink2Info.OperatingMode == OperatingMode.MicroAP)
             {
-                m_ipaddress = usblink2Info.IPAddressMicroAP;
+                ipAddress = usblink2Info.IPAddressMicroAP;
             }
 
             switch (this.usblink2Info.ConnectionType)
             {
                 case Usblink2ConnectionType.Wireless:
-                    usblink2Comm = new WvlCommTcp((string)m_ipaddress);
+                    usblink2Comm = new WvlCommTcp(ipAddress);
                     break;
 
                 case Usblink2ConnectionType.Usb:
@@ -820,12 +820,12 @@ namespace Dorvodor.USBLink2.Hardware
         /// <returns>true if successful, otherwise false.</returns>
         public bool SetOperatingModeAndFrequency(OperatingMode operatingMode, Frequency frequency)
         {
-            short Tempoperatingmode = Convert.ToInt16(operatingMode);
-            short TempFrequency = Convert.ToInt16(frequency);
+            short operatingModeValue = Convert.ToInt16(operatingMode);
+            short frequencyValue = Convert.ToInt16(frequency);
             // NetworkToHostOrder swaps the bytes just as HostToNetworkOrder does, so both values
             // are sent big-endian.
-            byte[] tmpOperatingMode = BitConverter.GetBytes(IPAddress.NetworkToHostOrder(Tempoperatingmode));
-            byte[] tmpFrequency = BitConverter.GetBytes(IPAddress.NetworkToHostOrder(TempFrequency));
+            byte[] tmpOperatingMode = BitConverter.GetBytes(IPAddress.NetworkToHostOrder(operatingModeValue));
+            byte[] tmpFrequency = BitConverter.GetBytes(IPAddress.NetworkToHostOrder(frequencyValue));
             byte[] tmp = new byte[tmpOperatingMode.Length + tmpFrequency.Length];
             Buffer.BlockCopy(tmpOperatingMode, 0, tmp, 0, tmpOperatingMode.Length);
             Buffer.BlockCopy(tmpFrequency, 0, tmp, tmpOperatingMode.Length, tmpFrequency.Length);
@@ -1073,9 +1073,9 @@ namespace Dorvodor.USBLink2.Hardware
         /// <returns>true if successful, otherwise false.</returns>
         public bool SetUsblink2DeviceType(Usblink2DeviceType type)
         {
-            Int16 tempTYPE = Convert.ToInt16(type);
-            byte[] data = BitConverter.GetBytes(IPAddress.NetworkToHostOrder(tempTYPE));
-            if (SendCommand(WvlConfigCommand.SetUSBLink2DeviceType, data, (Int16)data.Length) && ReadCommand(WvlConfigCommand.SetUSBLink2DeviceType))
+            short deviceTypeValue = Convert.ToInt16(type);
+            byte[] data = BitConverter.GetBytes(IPAddress.NetworkToHostOrder(deviceTypeValue));
+            if (SendCommand(WvlConfigCommand.SetUSBLink2DeviceType, data, (short)data.Length) && ReadCommand(WvlConfigCommand.SetUSBLink2DeviceType))
             {
                 return true;
             }
@@ -1090,7 +1090,7 @@ namespace Dorvodor.USBLink2.Hardware
         public bool GetWirelessMode(ref WirelessMode mode)
         {
             int dataBytesRead;
-            byte[] data = new byte[245];
+            byte[] data = new byte[0xF5];
 
             if (SendCommand(WvlConfigCommand.GetWirelessMode) && ReadCommand(WvlConfigCommand.GetWirelessMode, data, out dataBytesRead))
             {

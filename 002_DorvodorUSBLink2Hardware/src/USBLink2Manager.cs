@@ -60,7 +60,7 @@ namespace Dorvodor.USBLink2.Hardware
 			usblink2s = new Dictionary<string, USBLink2Info>();
 
 			wvlListenerUdp = new WvlListenerUdp();
-			wvlListenerUdp.WvlBeaconReceived += new WvlBeaconReceivedEventHandler(wvlListenerUdp_Usblink2BeaconReceived);
+			wvlListenerUdp.WvlBeaconReceived += new WvlBeaconReceivedEventHandler(wvlListenerUdp_WvlBeaconReceived);
 			wvlListenerUdp.WvlTimedOut += new Usblink2EventHandler(wvlListenerUdp_WvlTimedOut);
 
 			wvlListenerUsb = new WvlListenerUsb();
@@ -180,9 +180,9 @@ namespace Dorvodor.USBLink2.Hardware
             usblink2Info.Frequency = Frequency.Automatic;
             usblink2Info.DhcpEnabled = true;
             usblink2Info.NetworkAuthentication = Security.Disabled;
-            string IpAddress = "";
-            string SubnetMask = "";
-            string DefaultGateway = "";
+            string ipAddress = "";
+            string subnetMask = "";
+            string defaultGateway = "";
 
             foreach (XmlNode node in doc.DocumentElement.ChildNodes)
             {
@@ -195,15 +195,15 @@ namespace Dorvodor.USBLink2.Hardware
                 }
                 else if (key == "IPAddress")
                 {
-                    IpAddress = val;
+                    ipAddress = val;
                 }
                 else if (key == "SubnetMask")
                 {
-                    SubnetMask = val;
+                    subnetMask = val;
                 }
                 else if (key == "DefaultGateway")
                 {
-                    DefaultGateway = val;
+                    defaultGateway = val;
                 }
                 else if (key == "DHCP")
                 {
@@ -264,9 +264,9 @@ namespace Dorvodor.USBLink2.Hardware
             // values are not applied.
             if (usblink2Info.DhcpEnabled == false)
             {
-                usblink2Info.IPAddress = IpAddress; 
-                usblink2Info.SubnetMask = SubnetMask;
-                usblink2Info.DefaultGateway = DefaultGateway;
+                usblink2Info.IPAddress = ipAddress;
+                usblink2Info.SubnetMask = subnetMask;
+                usblink2Info.DefaultGateway = defaultGateway;
             }
             else
             {
@@ -524,19 +524,19 @@ namespace Dorvodor.USBLink2.Hardware
 										break;
 
 									case 15:
-										string micoAPIpAddress = null;
-										if (wvlClient.GetMiniIPAddress(ref micoAPIpAddress))
+										string microAPIpAddress = null;
+										if (wvlClient.GetMiniIPAddress(ref microAPIpAddress))
 										{
-											usblink2Info.IPAddressMicroAP = micoAPIpAddress;
+											usblink2Info.IPAddressMicroAP = microAPIpAddress;
 											valueRead = true;
 										}
 										break;
 
 									case 16:
-										string micoAPName = null;
-										if (wvlClient.GetDefaultName(ref micoAPName))
+										string microAPName = null;
+										if (wvlClient.GetDefaultName(ref microAPName))
 										{
-											usblink2Info.NameMicroAP = micoAPName;
+											usblink2Info.NameMicroAP = microAPName;
 											valueRead = true;
 										}
 										break;
@@ -789,7 +789,7 @@ namespace Dorvodor.USBLink2.Hardware
 		/// the connection type and server mode are refreshed, and an unknown serial number is added
 		/// only after a successful configuration read.
 		/// </summary>
-		private void wvlListenerUdp_Usblink2BeaconReceived(object sender, WvlBeaconReceivedEventArgs e)
+		private void wvlListenerUdp_WvlBeaconReceived(object sender, WvlBeaconReceivedEventArgs e)
 		{
 			USBLink2Info hitWvl;
 			bool known;

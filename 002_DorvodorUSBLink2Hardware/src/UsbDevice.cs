@@ -5,14 +5,14 @@ namespace Dorvodor.USBLink2.Hardware
     public class UsbDevice
     {
         private bool connected = false;
-        EventWaitHandle usbbroadcastevent = null;
+        EventWaitHandle usbBroadcastEvent = null;
         private short rp1210ClientID = 148;
 
-        internal UsbDevice(short clientid, bool status, ref EventWaitHandle broadcast_event)
+        internal UsbDevice(short clientId, bool status, ref EventWaitHandle broadcastEvent)
         {
-            rp1210ClientID = clientid;
+            rp1210ClientID = clientId;
             connected = status;
-            usbbroadcastevent = broadcast_event;
+            usbBroadcastEvent = broadcastEvent;
         }
 
         public short RP1210ID
@@ -35,11 +35,11 @@ namespace Dorvodor.USBLink2.Hardware
             {
                 if (value)
                 {
-                    usbbroadcastevent.Set();
+                    usbBroadcastEvent.Set();
                 }
                 else
                 {
-                    usbbroadcastevent.Reset();
+                    usbBroadcastEvent.Reset();
                 }
             }
         }

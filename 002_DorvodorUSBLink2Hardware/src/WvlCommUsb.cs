@@ -14,10 +14,10 @@ namespace Dorvodor.USBLink2.Hardware
 
 		private UsbDevice usbDevice;
 		/// <summary>
-		/// Timeouts are in milliseconds and only limit Receive's polling loop. Send ignores tx.
+		/// Timeouts are in milliseconds and only limit Receive's polling loop. Send ignores sendTimeout.
 		/// </summary>
-		private int rx = 2000;
-		private int tx = 2000;
+		private int receiveTimeout = 2000;
+		private int sendTimeout = 2000;
 
 		#endregion Private Fields
 
@@ -38,7 +38,7 @@ namespace Dorvodor.USBLink2.Hardware
 		/// <summary>
 		/// Gets the USB-Link 2's RP1210 ID.
 		/// </summary>
-		private short clientid
+		private short ClientId
 		{
 			get { return this.usbDevice.RP1210ID; }
 		}
@@ -81,14 +81,14 @@ namespace Dorvodor.USBLink2.Hardware
 
 		public int ReceiveTimeout
 		{
-			get { return this.rx; }
-			set { rx = value; }
+			get { return this.receiveTimeout; }
+			set { receiveTimeout = value; }
 		}
 
 		public int SendTimeout
 		{
-			get { return this.tx; }
-			set { tx = value; }
+			get { return this.sendTimeout; }
+			set { sendTimeout = value; }
 		}
 
 		public int OptimumPacketLength
@@ -127,15 +127,15 @@ namespace Dorvodor.USBLink2.Hardware
 			}
 			if(IntPtr.Size != 8)
 			{
-				status = Rp1210Api.RP1210_SendMessage(this.clientid, buffer, (short)length, 0, 0);
+				status = Rp1210Api.RP1210_SendMessage(this.ClientId, buffer, (short)length, 0, 0);
 			}
 			else
 			{
-				status = Rp1210Api64Bit.RP1210_SendMessage(clientid, buffer, (short)length, 0, 0);
+				status = Rp1210Api64Bit.RP1210_SendMessage(ClientId, buffer, (short)length, 0, 0);
 			}
 			// A failed send reports no bytes sent.
 			if(status == 0) bytesSent = (uint)length;
-			Debug.WriteLine(string.Format("WvlCommUsb.Send: ClientID={0}, Length={1}, Hex: {2}", this.clientid, length, GetHexBufferString(buffer, bytesSent)));
+			Debug.WriteLine(string.Format("WvlCommUsb.Send: ClientID={0}, Length={1}, Hex: {2}", this.ClientId, length, GetHexBufferString(buffer, bytesSent)));
 
 			return (int)bytesSent;
 		}
@@ -151,11 +151,11 @@ namespace Dorvodor.USBLink2.Hardware
 			{
 				if(IntPtr.Size != 8)
 				{
-					status = Rp1210Api.RP1210_ReadMessage(this.clientid, tempBuffer, (short)length, 0);
+					status = Rp1210Api.RP1210_ReadMessage(this.ClientId, tempBuffer, (short)length, 0);
 				}
 				else
 				{
-					status = Rp1210Api64Bit.RP1210_ReadMessage(this.clientid, tempBuffer, (short)length, 0);
+					status = Rp1210Api64Bit.RP1210_ReadMessage(this.ClientId, tempBuffer, (short)length, 0);
 				}
 
 				// Each reply starts with 4 bytes that are dropped, and the rest is copied to
