@@ -40,6 +40,6 @@ namespace Dorvodor.USBLink2.Hardware
 		public static extern short RP1210_ReadVersion(StringBuilder strDLLMajor, StringBuilder strDLLMinor, StringBuilder strAPIMajor, StringBuilder strAPIMinor);
 
 		[DllImport(Rp1210Api.CIL7_RP1210_DLL, EntryPoint = "RP1210_ReadDetailedVersion")]
-		public static extern short RP1210_ReadDetailedVersion(short nClientID, StringBuilder strAPIVersion, StringBuilder strDLLVerison, StringBuilder strFWVersion);
+		public static extern short RP1210_ReadDetailedVersion(short nClientID, StringBuilder strAPIVersion, StringBuilder strDLLVersion, StringBuilder strFWVersion);
 	}
 }

@@ -1,3 +1,6 @@
+using System.Runtime.InteropServices;
+using System.Text;
+
 namespace Dorvodor.USBLink2.Hardware
 {
 	/// <summary>
@@ -10,46 +13,45 @@ namespace Dorvodor.USBLink2.Hardware
 		/// Parameter types must match the native signature exactly, since marshalling uses these
 		/// declarations to lay out the call.
 		/// </summary>
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
+		[DllImport("NULN2R64.DLL")]
 		public static extern short RP1210_ClientConnect(uint hwndClient, short nDeviceID, string strProtocol, int lTxBufferSize, int lRxBufferSize, short nIsAppPacketizingIncomingMsgs);
 
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
+		[DllImport("NULN2R64.DLL")]
 		public static extern short RP1210_ClientDisconnect(short nClientID);
 
 		/// <summary>
 		/// The message buffer is passed In only, so changes made by the driver are not copied back.
 		/// </summary>
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
-		public static extern short RP1210_SendMessage(short nClientID, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray),System.Runtime.InteropServices.In]byte[] fpchClientMessage, short nMessageSize, short nNotifyStatusOnTx, short nBlockOnSend);      
+		[DllImport("NULN2R64.DLL")]
+		public static extern short RP1210_SendMessage(short nClientID, [MarshalAs(UnmanagedType.LPArray), In] byte[] fpchClientMessage, short nMessageSize, short nNotifyStatusOnTx, short nBlockOnSend);
 
 		/// <summary>
 		/// The buffer is In and Out so the driver can fill it; nBufferSize should not exceed the
 		/// array length.
 		/// </summary>
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
-		public static extern short RP1210_ReadMessage(short nClientID, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray),System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out]byte[] fpchAPIMessage, short nBufferSize, short nBlockOnRead);
+		[DllImport("NULN2R64.DLL")]
+		public static extern short RP1210_ReadMessage(short nClientID, [MarshalAs(UnmanagedType.LPArray), In, Out] byte[] fpchAPIMessage, short nBufferSize, short nBlockOnRead);
 
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
-		public static extern short RP1210_SendCommand(short nCommandNumber, short nClientID, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray),System.Runtime.InteropServices.In]byte[] fpchClientCommand, short nMessageSize);
+		[DllImport("NULN2R64.DLL")]
+		public static extern short RP1210_SendCommand(short nCommandNumber, short nClientID, [MarshalAs(UnmanagedType.LPArray), In] byte[] fpchClientCommand, short nMessageSize);
 
 		/// <summary>
 		/// The caller must give the StringBuilder enough capacity for the description before the
 		/// call.
 		/// </summary>
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
-		public static extern short RP1210_GetErrorMsg(short ErrorCode, System.Text.StringBuilder fpchDescription);
+		[DllImport("NULN2R64.DLL")]
+		public static extern short RP1210_GetErrorMsg(short ErrorCode, StringBuilder fpchDescription);
 
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
-		public static extern short RP1210_GetHardwareStatus(short nClientID, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray),System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out]byte[] fpchClientInfo, short nInfoSize, short nBlockOnRequest);
+		[DllImport("NULN2R64.DLL")]
+		public static extern short RP1210_GetHardwareStatus(short nClientID, [MarshalAs(UnmanagedType.LPArray), In, Out] byte[] fpchClientInfo, short nInfoSize, short nBlockOnRequest);
 
 		/// <summary>
 		/// Each StringBuilder needs capacity set beforehand for the version text the driver writes.
 		/// </summary>
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
-		public static extern short RP1210_ReadVersion(System.Text.StringBuilder strDLLMajor, System.Text.StringBuilder strDLLMinor, System.Text.StringBuilder strAPIMajor, System.Text.StringBuilder strAPIMinor);
+		[DllImport("NULN2R64.DLL")]
+		public static extern short RP1210_ReadVersion(StringBuilder strDLLMajor, StringBuilder strDLLMinor, StringBuilder strAPIMajor, StringBuilder strAPIMinor);
 
-		[System.Runtime.InteropServices.DllImport("NULN2R64.DLL")]
-		public static extern short RP1210_ReadDetailedVersion(short nClientID, System.Text.StringBuilder strAPIVersion, System.Text.StringBuilder strDLLVerison, System.Text.StringBuilder strFWVersion);
+		[DllImport("NULN2R64.DLL")]
+		public static extern short RP1210_ReadDetailedVersion(short nClientID, StringBuilder strAPIVersion, StringBuilder strDLLVersion, StringBuilder strFWVersion);
 	}
-
 }

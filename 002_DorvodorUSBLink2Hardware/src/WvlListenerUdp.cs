@@ -74,7 +74,7 @@ namespace Dorvodor.USBLink2.Hardware
 			{
 				foreach(KeyValuePair<string, USBLink2Info> info in wvls)
 				{
-					{ toReturn.Add(info.Value); }
+					toReturn.Add(info.Value);
 				}
 			}
 
@@ -88,14 +88,14 @@ namespace Dorvodor.USBLink2.Hardware
 			running = true;
 			if(listenThread == null)
 			{
-				listenThread = new System.Threading.Thread(new ThreadStart(Listen));
+				listenThread = new Thread(new ThreadStart(Listen));
 				listenThread.IsBackground = true;
 				listenThread.Name = "Wireless WVL2 Listening Thread";
 				listenThread.Start();
 			}
 			if(monitorThread == null)
 			{
-				monitorThread = new System.Threading.Thread(new ThreadStart(Monitor));
+				monitorThread = new Thread(new ThreadStart(Monitor));
 				monitorThread.IsBackground = true;
 				monitorThread.Name = "Wireless WVL2 Monitoring Thread";
 				monitorThread.Start();
@@ -190,8 +190,8 @@ namespace Dorvodor.USBLink2.Hardware
 			string beacon;
 
 			byte[] buffer = new byte[WvlListenerUdp.MaxBeaconSize];
-			bool exitLoop = true;
-			while(exitLoop)
+			bool keepListening = true;
+			while(keepListening)
 			{
 				try
 				{
@@ -204,7 +204,7 @@ namespace Dorvodor.USBLink2.Hardware
 					socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 					socket.Bind(localEp);
 
-					while(exitLoop && socket != null)
+					while(keepListening && socket != null)
 					{
 						bytesReceived = socket.ReceiveFrom(buffer, SocketFlags.None, ref remoteEp);
 
@@ -214,26 +214,26 @@ namespace Dorvodor.USBLink2.Hardware
 				}
 				catch(SocketException se)
 				{
-					exitLoop = false;
+					keepListening = false;
 					// Stop's close fails the receive with Interrupted on Windows and TimedOut under
 					// Mono: with running cleared, either leaves quietly. A datagram too long for a
 					// beacon is dropped and listening goes on.
-					if((SocketError)se.SocketErrorCode == SocketError.Interrupted || (SocketError)se.SocketErrorCode == SocketError.MessageSize || !running)
+					if(se.SocketErrorCode == SocketError.Interrupted || se.SocketErrorCode == SocketError.MessageSize || !running)
 					{
 						// After an interrupt or a long datagram, the loop rebinds only while the
 						// listener is still running.
-						exitLoop = running;
+						keepListening = running;
 					}
 					else
 					{
 						// Any other socket error shows a message box from this background thread
 						// and ends listening.
-						MessageBox.Show(se.ErrorCode.ToString("x8") + " : " + se.Message.ToString());
+						MessageBox.Show(se.ErrorCode.ToString("x8") + " : " + se.Message);
 					}
 				}
 				catch(ThreadAbortException)
 				{
-					exitLoop = false;
+					keepListening = false;
 				}
 				finally
 				{
@@ -267,7 +267,7 @@ namespace Dorvodor.USBLink2.Hardware
 							OnWvlTimedOut(new Usblink2EventArgs(info));
 						}
 					}
-					System.Threading.Thread.Sleep(WvlListenerUdp.MonitorInterval);
+					Thread.Sleep(WvlListenerUdp.MonitorInterval);
 				}
 				catch(ThreadAbortException)
 				{
@@ -303,15 +303,15 @@ namespace Dorvodor.USBLink2.Hardware
 				return;
 			}
 
-			USBLink2Info usb = new USBLink2Info(values[0], values[1].Trim(), values[2].Trim(),
+			USBLink2Info usblink2Info = new USBLink2Info(values[0], values[1].Trim(), values[2].Trim(),
 					values[3], serverMode);
 			lock(wvls)
 			{
 				// A known serial is replaced by the new beacon's values, seen now.
-				if(wvls.ContainsKey(usb.SerialNumber))
-					wvls[usb.SerialNumber] = usb;
+				if(wvls.ContainsKey(usblink2Info.SerialNumber))
+					wvls[usblink2Info.SerialNumber] = usblink2Info;
 				else
-					wvls.Add(usb.SerialNumber, usb);
+					wvls.Add(usblink2Info.SerialNumber, usblink2Info);
 			}
 
 			OnWvlBeaconReceived(new WvlBeaconReceivedEventArgs(values[0], values[1].Trim(),

@@ -132,11 +132,11 @@ namespace Dorvodor.USBLink2.Hardware
 			return true;
 		}
 
-		private void CloseUSBLink2IfNotInitialezed(short clientID)
+		private void CloseUSBLink2IfNotInitialized(short clientID)
 		{
 			// A client ID of 128 comes back when the adapter is already in use. Only then is a
 			// process of that name looked up, and only the first match is touched.
-			if(clientID == 128)
+			if(clientID == (short)RP1210_ERROR_CODES.ERR_DLL_NOT_INITIALIZED)
 			{
 				Process[] proc = Process.GetProcessesByName("CIL7R32");
 				if(proc.Length > 0)
@@ -172,7 +172,7 @@ namespace Dorvodor.USBLink2.Hardware
 				// m_bStop is cleared before either thread starts, because both loops exit as soon
 				// as they see it set.
 				m_bStop = false;
-				hardwareStatusThread = new System.Threading.Thread(new ThreadStart(HardwareStatus));
+				hardwareStatusThread = new Thread(new ThreadStart(HardwareStatus));
 				hardwareStatusThread.IsBackground = true;
 				hardwareStatusThread.Name = "USB-Link2 Hardware Status Thread";
 				hardwareStatusThread.Start();
@@ -183,7 +183,7 @@ namespace Dorvodor.USBLink2.Hardware
 				// The handle starts unsignalled with manual reset, so the listener stays idle
 				// until StartBroadcastListener is set to true.
 				evListentoWiFiSettingsChangeBroadcast = new EventWaitHandle(false, EventResetMode.ManualReset);
-				settingsChangeBroadcastListenerThread = new System.Threading.Thread(new ThreadStart(SettingsChangeBroadcastMsgListener));
+				settingsChangeBroadcastListenerThread = new Thread(new ThreadStart(SettingsChangeBroadcastMsgListener));
 				settingsChangeBroadcastListenerThread.Name = "USB-Link2 Settings Changed Broadcast Listener Thread";
 				settingsChangeBroadcastListenerThread.IsBackground = true;
 				settingsChangeBroadcastListenerThread.Start();
@@ -207,7 +207,7 @@ namespace Dorvodor.USBLink2.Hardware
 					Rp1210Api64Bit.RP1210_ClientDisconnect(clientID);
 				}
 				// The next Start connects a new client.
-				clientID = 128;
+				clientID = (short)RP1210_ERROR_CODES.ERR_DLL_NOT_INITIALIZED;
 
 				hardwareStatusThread.Join();
 			}
@@ -280,7 +280,7 @@ namespace Dorvodor.USBLink2.Hardware
 		/// <summary>
 		/// Notifies attached listeners of settings changed broadcast message received
 		/// </summary>
-		protected virtual void OnSettingsChangedBroadcastMsgRecevied()
+		protected virtual void OnSettingsChangedBroadcastMsgReceived()
 		{
 			// This mirrors DeviceDetach: the event fires only while exactly one device is known.
 			lock(deviceList)
@@ -310,7 +310,7 @@ namespace Dorvodor.USBLink2.Hardware
 				// and skips polling until a valid ID comes back.
 				if(clientID > 127)
 				{
-					System.Threading.Thread.Sleep(500);
+					Thread.Sleep(500);
 
 					//Retry for client connection
 					if(IntPtr.Size != 8)
@@ -326,7 +326,7 @@ namespace Dorvodor.USBLink2.Hardware
 					{
 						//Special case - Need to close USB-Link2 from its application thread running in background.
 						//If USB-Link2 is already connected and in use, client connection call return error code 128.
-						CloseUSBLink2IfNotInitialezed(clientID);
+						CloseUSBLink2IfNotInitialized(clientID);
 					}
 					continue;
 				}
@@ -344,12 +344,12 @@ namespace Dorvodor.USBLink2.Hardware
 
 					// Status 148 ends the loop entirely; Stop still ends the broadcast listener
 					// and lets Start begin polling again.
-					if(status == 148)
+					if(status == (short)RP1210_ERROR_CODES.ERR_CLIENT_DISCONNECTED)
 					{
 						//The other client is connected and active.
 						break;
 					}
-					else if(status == 142)
+					else if(status == (short)RP1210_ERROR_CODES.ERR_HARDWARE_NOT_RESPONDING)
 					{
 						//There is no physical device plugged in - i.e. disconnect case.
 						DeviceDetach();
@@ -384,7 +384,7 @@ namespace Dorvodor.USBLink2.Hardware
 
 						// This pause lets the adapter settle before the device is added and
 						// announced.
-						System.Threading.Thread.Sleep(150);
+						Thread.Sleep(150);
 
 						DeviceAttach();
 					}
@@ -402,15 +402,15 @@ namespace Dorvodor.USBLink2.Hardware
 
 					// Setting the ID to 128 sends the next loop pass into the reconnect branch
 					// above.
-					if(status == 128)
+					if(status == (short)RP1210_ERROR_CODES.ERR_DLL_NOT_INITIALIZED)
 					{
-						clientID = 128;
+						clientID = (short)RP1210_ERROR_CODES.ERR_DLL_NOT_INITIALIZED;
 						DeviceDetach();
 					}
 				}
 				catch(ThreadAbortException)
 				{
-					System.Threading.Thread.Sleep(1000);
+					Thread.Sleep(1000);
 				}
 			}
 		}
@@ -445,7 +445,7 @@ namespace Dorvodor.USBLink2.Hardware
 					//identify the Wi-Fi Settings Changed broadcast message.
 					if(status == 9 && msg[4] == 0x3 && msg[5] == 0x3 && msg[8] == 0xff)
 					{
-						OnSettingsChangedBroadcastMsgRecevied();
+						OnSettingsChangedBroadcastMsgReceived();
 					}
 					Thread.Sleep(1000);//1sec wait so that the loop doesn't spin too tightly while we are connected.
 				}
