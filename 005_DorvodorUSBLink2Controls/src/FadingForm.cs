@@ -229,7 +229,7 @@ namespace Dorvodor.USBLink2.Controls {
       if (showing) {
         if (fadeIn) {
           if (opacity < 1.0d) {
-            base.Opacity += (double)this.fadeRate;
+            base.Opacity += this.fadeRate;
           }
           else {
             this.timerFade.Stop();
@@ -244,7 +244,7 @@ namespace Dorvodor.USBLink2.Controls {
         if (fadeOut) {
           if (opacity > 0.0d) {
             // At rate 0.1 from 1.0, ten ticks reach 0 and the eleventh closes the form.
-            base.Opacity -= (double)this.fadeRate;
+            base.Opacity -= this.fadeRate;
           }
           else {
             this.timerFade.Stop();

@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
@@ -92,7 +93,7 @@ namespace Dorvodor.USBLink2.Controls {
       [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
       get {
         if (this.initialized) {
-          Message m = Message.Create(this.Handle, NativeMethods.IPM_ISBLANK, System.IntPtr.Zero, System.IntPtr.Zero);
+          Message m = Message.Create(this.Handle, NativeMethods.IPM_ISBLANK, IntPtr.Zero, IntPtr.Zero);
           // Sent straight to the base procedure, bypassing this class's WndProc. A positive result
           // counts as blank. Without the native control the box is always blank.
           base.WndProc(ref m);
@@ -118,7 +119,7 @@ namespace Dorvodor.USBLink2.Controls {
     [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
     public void ClearIPAddress() {
       if (this.initialized) {
-        Message m = Message.Create(this.Handle, NativeMethods.IPM_CLEARADDRESS, System.IntPtr.Zero, System.IntPtr.Zero);
+        Message m = Message.Create(this.Handle, NativeMethods.IPM_CLEARADDRESS, IntPtr.Zero, IntPtr.Zero);
         base.WndProc(ref m);
       }
     }
@@ -129,8 +130,8 @@ namespace Dorvodor.USBLink2.Controls {
     [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
     public bool SetIPRange(IPField field, byte lowValue, byte highValue) {
       if (this.initialized) {
-        System.IntPtr range = MakeRange(lowValue, highValue);
-        Message m = Message.Create(this.Handle, NativeMethods.IPM_SETRANGE, (System.IntPtr)(int)field, range);
+        IntPtr range = MakeRange(lowValue, highValue);
+        Message m = Message.Create(this.Handle, NativeMethods.IPM_SETRANGE, (IntPtr)(int)field, range);
         base.WndProc(ref m);
         return m.Result.ToInt32() > 0;
       }
@@ -140,10 +141,10 @@ namespace Dorvodor.USBLink2.Controls {
     #endregion
 
     #region Methods - Private Static
-    private static System.IntPtr MakeRange(byte low, byte high) {
+    private static IntPtr MakeRange(byte low, byte high) {
       // The high value goes in bits 8 to 15 and the low value in bits 0 to 7. For low 1 and high
       // 254, the result is 254 × 256 + 1 = 65025.
-      return (System.IntPtr)((high << 8) + low);
+      return (IntPtr)((high << 8) + low);
     }
     #endregion
 
@@ -151,7 +152,7 @@ namespace Dorvodor.USBLink2.Controls {
     private void WmGetDlgCode(ref Message m) {
       // Lets arrow keys and typed characters reach the control instead of being used for dialog
       // navigation.
-      m.Result = (System.IntPtr)(NativeMethods.DialogCodes.DLGC_WANTARROWS | NativeMethods.DialogCodes.DLGC_WANTCHARS);
+      m.Result = (IntPtr)(NativeMethods.DialogCodes.DLGC_WANTARROWS | NativeMethods.DialogCodes.DLGC_WANTCHARS);
     }
 
     private void WmNotify(ref Message m) {

@@ -337,22 +337,22 @@ namespace Dorvodor.USBLink2.Controls {
     /// <summary>
     ///   Looks up a localized string similar to Shared.
     /// </summary>
-    internal static string NeworkAuthenticationShared {
+    internal static string NetworkAuthenticationShared {
       get {
         // The key repeats the property name letter for letter. Renaming it without the matching
         // .resx entry makes this return null.
-        return ResourceManager.GetString("NeworkAuthenticationShared", resourceCulture);
+        return ResourceManager.GetString("NetworkAuthenticationShared", resourceCulture);
       }
     }
     
     /// <summary>
     ///   Looks up a localized string similar to WPA2 Pre-Shared Key.
     /// </summary>
-    internal static string NewtorkAuthenticationWPA2PSK {
+    internal static string NetworkAuthenticationWPA2PSK {
       get {
         // The key repeats the property name letter for letter. Renaming it without the matching
         // .resx entry makes this return null.
-        return ResourceManager.GetString("NewtorkAuthenticationWPA2PSK", resourceCulture);
+        return ResourceManager.GetString("NetworkAuthenticationWPA2PSK", resourceCulture);
       }
     }
     

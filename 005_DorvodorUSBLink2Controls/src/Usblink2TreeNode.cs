@@ -96,16 +96,14 @@ namespace Dorvodor.USBLink2.Controls
         /// <summary>
         /// Initializes a new instance of the <see cref="Usblink2TreeNode"/> class.
         /// </summary>
-        public Usblink2TreeNode(USBLink2Info info)
+        public Usblink2TreeNode(USBLink2Info usblink2Info)
         {
-            // The argument name reported differs from the parameter name; callers matching on
-            // ParamName see "usblink2Info".
-            if (info == null)
+            if (usblink2Info == null)
             {
                 throw new ArgumentNullException("usblink2Info");
             }
            
-            usblink2Info = info;
+            this.usblink2Info = usblink2Info;
 
             // Runs before any child node exists, so it must only touch this node; alerts is still
             // zero here, so a Wifi connection never gets the alert icon at construction.
@@ -119,7 +117,7 @@ namespace Dorvodor.USBLink2.Controls
             // Which child nodes exist is fixed here by DeviceType; UpdateChildNodes dereferences
             // only the Wifi set for Wifi units and only the Bluetooth set for Bluetooth units, so
             // a later DeviceType change can hit a null field.
-            if (info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
+            if (usblink2Info.DeviceType == Usblink2DeviceType.USB_Bluetooth)
             {
                 var discoveryText = usblink2Info.DiscoveryEnabled ? Strings.DiscoveryEnabled : Strings.DiscoveryDisabled;
                 nodeMacAddress = Nodes.Add(Strings.MacAddress, Strings.MacAddress + " " + usblink2Info.BTMacAddress, icon, icon);
@@ -177,7 +175,7 @@ namespace Dorvodor.USBLink2.Controls
         }
         #endregion
 
-        #region Events
+        #region Properties
         /// <summary>
         /// Gets or sets the alerts.
         /// </summary>
@@ -223,7 +221,7 @@ namespace Dorvodor.USBLink2.Controls
         }
         #endregion
 
-        #region Method
+        #region Methods
         /// <summary>
         /// Updates this instance.
         /// </summary>
@@ -240,7 +238,7 @@ namespace Dorvodor.USBLink2.Controls
         {
             // Default used for MicroAP, where the switch below is skipped and the authentication
             // is always shown as WPA2-PSK.
-            var security = Strings.NewtorkAuthenticationWPA2PSK;
+            var security = Strings.NetworkAuthenticationWPA2PSK;
             var ssid = usblink2Info.Ssid;
             // Station values by default; replaced with the MicroAP values further down when that
             // mode is active.
@@ -458,6 +456,6 @@ namespace Dorvodor.USBLink2.Controls
                 }
             }
         }
+        #endregion
     }
-    #endregion
 }

@@ -26,7 +26,7 @@ namespace Dorvodor.USBLink2.Controls
         }
         #endregion
 
-        #region Events
+        #region Properties
         /// <summary>
         /// Gets the <see cref="node"/>.
         /// </summary>
