@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Security.AccessControl;
+using System.Security.Principal;
 using System.Threading;
 
 namespace Dorvodor.USBLink2.GUI {
@@ -11,21 +14,21 @@ namespace Dorvodor.USBLink2.GUI {
 		private static EventWaitHandle showEvent;
 		private static EventWaitHandle closeEvent;
 
-		private static System.Collections.Generic.List<ApplicationEventHandler> closeHandlers;
-		private static System.Collections.Generic.List<ApplicationEventHandler> showHandlers;
+		private static List<ApplicationEventHandler> closeHandlers;
+		private static List<ApplicationEventHandler> showHandlers;
 
 		static ApplicationEvents() {
 			bool createdNew;
-			System.Security.Principal.SecurityIdentifier identifier;
-			System.Security.AccessControl.EventWaitHandleSecurity security;
-			System.Security.AccessControl.EventWaitHandleAccessRule rule;
+			SecurityIdentifier identifier;
+			EventWaitHandleSecurity security;
+			EventWaitHandleAccessRule rule;
 
 			closeCallback = new WaitOrTimerCallback(CloseCallback);
 			showCallback = new WaitOrTimerCallback(ShowCallback);
 
-			identifier = new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null);
-			security = new System.Security.AccessControl.EventWaitHandleSecurity();
-			rule = new System.Security.AccessControl.EventWaitHandleAccessRule(identifier, System.Security.AccessControl.EventWaitHandleRights.FullControl, System.Security.AccessControl.AccessControlType.Allow);
+			identifier = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+			security = new EventWaitHandleSecurity();
+			rule = new EventWaitHandleAccessRule(identifier, EventWaitHandleRights.FullControl, AccessControlType.Allow);
 
 			security.AddAccessRule(rule);
 			closeEvent = new EventWaitHandle(false, EventResetMode.AutoReset, "INLINE7 EXPLORER CLOSE", out createdNew, security);
@@ -35,7 +38,7 @@ namespace Dorvodor.USBLink2.GUI {
 		public static event ApplicationEventHandler Close {
 			add {
 				if (closeHandlers == null) {
-					closeHandlers = new System.Collections.Generic.List<ApplicationEventHandler>();
+					closeHandlers = new List<ApplicationEventHandler>();
 				}
 
 				closeHandlers.Add(value);
@@ -59,7 +62,7 @@ namespace Dorvodor.USBLink2.GUI {
 		public static event ApplicationEventHandler Show {
 			add {
 				if (showHandlers == null) {
-					showHandlers = new System.Collections.Generic.List<ApplicationEventHandler>();
+					showHandlers = new List<ApplicationEventHandler>();
 				}
 
 				showHandlers.Add(value);

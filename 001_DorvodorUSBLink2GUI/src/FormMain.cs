@@ -11,29 +11,29 @@ namespace Dorvodor.USBLink2.GUI
     public class FormMain : Form
     {
         #region Constructors
-        public FormMain(USBLink2Manager usbLink2Manager)
+        public FormMain(USBLink2Manager usblink2Manager)
         {
             InitializeComponent();
-            this.Icon = Dorvodor.USBLink2.GUI.Properties.Resources.INLINE7_Default;
+            this.Icon = Properties.Resources.INLINE7_Default;
             
             // Hide the right pane as default and to show View Modules button
             splitContainer2.Panel2Collapsed = true;
 
             // The argument is checked only after InitializeComponent has run, so a null still
             // builds the designer controls before the exception is thrown.
-            if (usbLink2Manager == null)
+            if (usblink2Manager == null)
             {
                 throw new ArgumentNullException("usblink2Manager");
             }
 
             this.Text = Application.ProductName + " " + Application.ProductVersion;
 
-            usblink2Manager = usbLink2Manager;
+            this.usblink2Manager = usblink2Manager;
 
             // Register for USBLink2 events.
             usblink2Manager.USBLink2Added += new Usblink2EventHandler(Usblink2Manager_Usblink2Added);
             usblink2Manager.USBLink2Changed += new Usblink2EventHandler(Usblink2Manager_Usblink2Changed);
-            usblink2Manager.USBLink2Removed += new Usblink2EventHandler(UsbLink2Manager_Usblink2Removed);
+            usblink2Manager.USBLink2Removed += new Usblink2EventHandler(Usblink2Manager_Usblink2Removed);
             usblink2Manager.SelectedUSBLink2Changed += new SelectedWvlChangedEventHandler(Usblink2Manager_SelectedUsblink2Changed);
 
             // Update task status.
@@ -49,7 +49,7 @@ namespace Dorvodor.USBLink2.GUI
             this.controlUsblink2View.Dock = DockStyle.Fill;
             this.controlUsblink2View.Visible = false;
             this.controlUsblink2View.TaskStatusChanged += new TaskStatusChangedEventHandler(controlUsblink2View_TaskStatusChanged);
-            this.controlUsblink2View.Usblink2ConfigurationChanged += new Usblink2EventHandler(controlWvlView_Usblink2ConfigurationChanged);
+            this.controlUsblink2View.Usblink2ConfigurationChanged += new Usblink2EventHandler(controlUsblink2View_Usblink2ConfigurationChanged);
             this.splitContainer1.Panel2.Controls.Add(this.controlUsblink2View);
 
             // Create message sub-control.  Not selected by default as the Tree View defaults to nothing selected.
@@ -469,7 +469,7 @@ namespace Dorvodor.USBLink2.GUI
             Application.Exit();
         }
 
-        private void controlWvlView_Usblink2ConfigurationChanged(object sender, Usblink2EventArgs e)
+        private void controlUsblink2View_Usblink2ConfigurationChanged(object sender, Usblink2EventArgs e)
         {
             // If the Wvl connection icon has changed, then change the adapter selection, tell the Wvl to timeout and note
             // the connection change.
@@ -569,7 +569,7 @@ namespace Dorvodor.USBLink2.GUI
             UpdateWvlNode(e.USBLink2Info);
         }
 
-        private void UsbLink2Manager_Usblink2Removed(object sender, Usblink2EventArgs e)
+        private void Usblink2Manager_Usblink2Removed(object sender, Usblink2EventArgs e)
         {
             RemoveUsblink2Node(e.USBLink2Info);
         }
@@ -602,7 +602,7 @@ namespace Dorvodor.USBLink2.GUI
             UpdateUsblink2SelectionArea();
         }
 
-        private void wvlTreeView1_NetworkAdapterTreeNodeSelected(object sender, NetworkAdapterTreeNodeEventArgs e)
+        private void usblink2TreeView1_NetworkAdapterTreeNodeSelected(object sender, NetworkAdapterTreeNodeEventArgs e)
         {
         }
         
@@ -646,7 +646,7 @@ namespace Dorvodor.USBLink2.GUI
             }
         }
 
-        private void wvlTreeView1_NetworkAdapterViewConfig(object sender, NetworkAdapterEventArgs e)
+        private void usblink2TreeView1_NetworkAdapterViewConfig(object sender, NetworkAdapterEventArgs e)
         {
         }
 
@@ -677,7 +677,7 @@ namespace Dorvodor.USBLink2.GUI
         //
         // Updates GUI when wireless adapter header is selected
         //
-        private void wvlTreeView1_NetworkAdapterRootSelected(object sender, TreeViewEventArgs e)
+        private void usblink2TreeView1_NetworkAdapterRootSelected(object sender, TreeViewEventArgs e)
         {
             ActiveView = null;
         }
@@ -685,7 +685,7 @@ namespace Dorvodor.USBLink2.GUI
         //
         // Updates GUI when the Wvl header is selected.
         //
-        private void Usblink2TreeView1_Usblink2RootSelected(object sender, TreeViewEventArgs e)
+        private void usblink2TreeView1_Usblink2RootSelected(object sender, TreeViewEventArgs e)
         {
             ActiveView = null;
         }
@@ -696,7 +696,7 @@ namespace Dorvodor.USBLink2.GUI
         {
             if (radioButtonWireless.Checked)
             {
-                this.radioButtonWireless.Image = Dorvodor.USBLink2.GUI.Properties.Resources.Wi_Fi_enabled;
+                this.radioButtonWireless.Image = Properties.Resources.Wi_Fi_enabled;
                 // ShowTabPage runs before DeviceType changes, so the tab already matches the new
                 // mode while the DeviceType change takes effect.
                 this.controlUsblink2View.ShowTabPage(TabPages.Configuration); // NOTE: These two lines need to be before changing the DeviceType
@@ -704,7 +704,7 @@ namespace Dorvodor.USBLink2.GUI
             }
             else
             {
-                this.radioButtonWireless.Image = Dorvodor.USBLink2.GUI.Properties.Resources.Wi_Fi_disabled;
+                this.radioButtonWireless.Image = Properties.Resources.Wi_Fi_disabled;
                 // The tab switch and the ConnectionTypeChanged flag come before DeviceType becomes
                 // USB_Bluetooth, so both are in place while the DeviceType change takes effect.
                 this.controlUsblink2View.ShowTabPage(TabPages.BTConfiguration); // NOTE: These two lines need to be before changing the DeviceType
@@ -735,12 +735,12 @@ namespace Dorvodor.USBLink2.GUI
         {
             if (radioButtonBluetooth.Checked)
             {
-                this.radioButtonBluetooth.Image = Dorvodor.USBLink2.GUI.Properties.Resources.Bluetooth_enabled;
+                this.radioButtonBluetooth.Image = Properties.Resources.Bluetooth_enabled;
                 this.controlUsblink2View.ShowTabPage(TabPages.BTConfiguration);
             }
             else
             {
-                this.radioButtonBluetooth.Image = Dorvodor.USBLink2.GUI.Properties.Resources.Bluetooth_disabled;
+                this.radioButtonBluetooth.Image = Properties.Resources.Bluetooth_disabled;
                 this.controlUsblink2View.ShowTabPage(TabPages.Configuration);
             }
 
@@ -762,7 +762,7 @@ namespace Dorvodor.USBLink2.GUI
                 // Unregister for USBLink2 events
                 usblink2Manager.USBLink2Added -= new Usblink2EventHandler(Usblink2Manager_Usblink2Added);
                 usblink2Manager.USBLink2Changed -= new Usblink2EventHandler(Usblink2Manager_Usblink2Changed);
-                usblink2Manager.USBLink2Removed -= new Usblink2EventHandler(UsbLink2Manager_Usblink2Removed);
+                usblink2Manager.USBLink2Removed -= new Usblink2EventHandler(Usblink2Manager_Usblink2Removed);
                 usblink2Manager.SelectedUSBLink2Changed -= new SelectedWvlChangedEventHandler(Usblink2Manager_SelectedUsblink2Changed);
             }
 
@@ -945,13 +945,13 @@ namespace Dorvodor.USBLink2.GUI
             this.usblink2TreeView1.HideSelection = false;
             this.usblink2TreeView1.Name = "usblink2TreeView1";
             this.usblink2TreeView1.ShowLines = false;
-            this.usblink2TreeView1.NetworkAdapterTreeNodeSelected += new Dorvodor.USBLink2.Controls.NetworkAdapterTreeNodeEventHandler(this.wvlTreeView1_NetworkAdapterTreeNodeSelected);
-            this.usblink2TreeView1.NetworkAdapterViewConfig += new Dorvodor.USBLink2.Hardware.NetworkAdapterEventHandler(this.wvlTreeView1_NetworkAdapterViewConfig);
+            this.usblink2TreeView1.NetworkAdapterTreeNodeSelected += new Dorvodor.USBLink2.Controls.NetworkAdapterTreeNodeEventHandler(this.usblink2TreeView1_NetworkAdapterTreeNodeSelected);
+            this.usblink2TreeView1.NetworkAdapterViewConfig += new Dorvodor.USBLink2.Hardware.NetworkAdapterEventHandler(this.usblink2TreeView1_NetworkAdapterViewConfig);
             this.usblink2TreeView1.Usblink2TreeNodeSelected += new Dorvodor.USBLink2.Controls.Usblink2TreeNodeEventHandler(this.usblink2TreeView1_Usblink2TreeNodeSelected);
             this.usblink2TreeView1.Usblink2Select += new Dorvodor.USBLink2.Hardware.Usblink2EventHandler(this.usblink2TreeView1_Usblink2Select);
             this.usblink2TreeView1.Usblink2Configure += new Dorvodor.USBLink2.Hardware.Usblink2EventHandler(this.usblink2TreeView1_Usblink2Configure);
-            this.usblink2TreeView1.NetworkAdapterRootSelected += new System.Windows.Forms.TreeViewEventHandler(this.wvlTreeView1_NetworkAdapterRootSelected);
-            this.usblink2TreeView1.Usblink2RootSelected += new System.Windows.Forms.TreeViewEventHandler(this.Usblink2TreeView1_Usblink2RootSelected);
+            this.usblink2TreeView1.NetworkAdapterRootSelected += new System.Windows.Forms.TreeViewEventHandler(this.usblink2TreeView1_NetworkAdapterRootSelected);
+            this.usblink2TreeView1.Usblink2RootSelected += new System.Windows.Forms.TreeViewEventHandler(this.usblink2TreeView1_Usblink2RootSelected);
             // 
             // tableLayoutPanel1
             // 

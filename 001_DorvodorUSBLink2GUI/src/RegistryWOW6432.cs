@@ -51,7 +51,7 @@ namespace Dorvodor.USBLink2.GUI
         public static string[] GetSubKeyNames(UIntPtr key)
         {
             int length = InternalSubKeyCount(key);
-            string[] strArray = new string[length];
+            string[] subKeyNames = new string[length];
             if (length > 0)
             {
                 StringBuilder builder = new StringBuilder(0x100);
@@ -59,10 +59,10 @@ namespace Dorvodor.USBLink2.GUI
                 {
                     int capacity = builder.Capacity;
                     RegEnumKeyEx(key, i, builder, out capacity, null, null, null, null);
-                    strArray[i] = builder.ToString();
+                    subKeyNames[i] = builder.ToString();
                 }
             }
-            return strArray;
+            return subKeyNames;
         }
 
         [DllImport("advapi32.dll")]
@@ -112,7 +112,7 @@ namespace Dorvodor.USBLink2.GUI
         /// </summary>
         public static int SetKeyValue(UIntPtr key, string name, object value, RegistryValueKind valueKind)
         {
-            int num = 0;
+            int result = 0;
             if (value is int)
             {
                 valueKind = RegistryValueKind.DWord;
@@ -130,13 +130,13 @@ namespace Dorvodor.USBLink2.GUI
                 case RegistryValueKind.Binary:
                 {
                     byte[] lpData = (byte[])value;
-                    num = RegSetValueEx(key, name, 0, RegistryValueKind.Binary, lpData, lpData.Length);
+                    result = RegSetValueEx(key, name, 0, RegistryValueKind.Binary, lpData, lpData.Length);
                     break;
                 }
                 case RegistryValueKind.DWord:
                 {
                     int lpData = Convert.ToInt32(value, CultureInfo.InvariantCulture);
-                    num = RegSetValueEx(key, name, 0, RegistryValueKind.DWord, ref lpData, 4);
+                    result = RegSetValueEx(key, name, 0, RegistryValueKind.DWord, ref lpData, 4);
                     break;
                 }
                 case RegistryValueKind.String:
@@ -144,11 +144,11 @@ namespace Dorvodor.USBLink2.GUI
                     string input = value.ToString();
                     // Two bytes per character plus a two-byte terminator, so "abc" gives 3 * 2 + 2
                     // = 8.
-                    num = RegSetValueEx(key, name, 0, RegistryValueKind.String, input, (input.Length * 2) + 2);
+                    result = RegSetValueEx(key, name, 0, RegistryValueKind.String, input, (input.Length * 2) + 2);
                     break;
                 }
             }
-            return num;
+            return result;
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace Dorvodor.USBLink2.GUI
         internal static string[] InternalGetSubKeyNames(UIntPtr key)
         {
             int length = InternalSubKeyCount(key);
-            string[] strArray = new string[length];
+            string[] subKeyNames = new string[length];
             if (length > 0)
             {
                 StringBuilder builder = new StringBuilder(0x100);
@@ -165,10 +165,10 @@ namespace Dorvodor.USBLink2.GUI
                 {
                     int capacity = builder.Capacity;
                     RegEnumKeyEx(key, i, builder, out capacity, null, null, null, null);
-                    strArray[i] = builder.ToString();
+                    subKeyNames[i] = builder.ToString();
                 }
             }
-            return strArray;
+            return subKeyNames;
         }
 
         /// <summary>

@@ -102,7 +102,7 @@ namespace Dorvodor.USBLink2.GUI
 
             ApplicationEvents.Close += new ApplicationEventHandler(this.ApplicationEvents_Close);
             ApplicationEvents.Show += new ApplicationEventHandler(this.ApplicationEvents_Show);
-            SystemEvents.SessionEnded += new Microsoft.Win32.SessionEndedEventHandler(this.SystemEvents_SessionEnded);
+            SystemEvents.SessionEnded += new SessionEndedEventHandler(this.SystemEvents_SessionEnded);
             
             // This sets the first icon and tooltip before any manager event arrives. A NotifyIcon
             // with no Icon is not shown in the tray.
@@ -249,18 +249,18 @@ namespace Dorvodor.USBLink2.GUI
                 }
                 else
                 {
-                    string ipAdress = string.Empty;
+                    string ipAddress = string.Empty;
                     // In MicroAP mode the device is reached at IPAddressMicroAP. Otherwise it is
                     // reached at IPAddress, the same choice the tooltip makes.
                     if (wvlInfo.OperatingMode == OperatingMode.MicroAP)
                     {
-                        ipAdress = wvlInfo.IPAddressMicroAP;
+                        ipAddress = wvlInfo.IPAddressMicroAP;
                     }
                     else
                     {
-                        ipAdress = wvlInfo.IPAddress;
+                        ipAddress = wvlInfo.IPAddress;
                     }
-                    this.notificationForm.DeviceIPAddress = string.Format(Strings.ToastIPAddress, ipAdress);
+                    this.notificationForm.DeviceIPAddress = string.Format(Strings.ToastIPAddress, ipAddress);
                 }
 
                 this.notificationForm.DeviceName = string.Format(Strings.ToastName, wvlInfo.Name);
@@ -329,8 +329,8 @@ namespace Dorvodor.USBLink2.GUI
         {
             bool isDetected = false;
             bool isSelected = false;
-            string icon16Wvls = string.Empty;
-            string icon16NoWvls = string.Empty;
+            string tooltipWvls = string.Empty;
+            string tooltipNoWvls = string.Empty;
             
             // Get the Inline 7 info object properties
             USBLink2Info[] allWvls = this.wvlManager.GetDetectedUsblink2s();
@@ -355,13 +355,13 @@ namespace Dorvodor.USBLink2.GUI
             }
 
             // Get tooltip string
-            icon16Wvls = string.Format(Strings.NotifyIconWvlsDetected, Strings.Inline7);
-            icon16NoWvls = string.Format(Strings.NotifyIconNoWvlsDetected, Strings.Inline7);
+            tooltipWvls = string.Format(Strings.NotifyIconWvlsDetected, Strings.Inline7);
+            tooltipNoWvls = string.Format(Strings.NotifyIconNoWvlsDetected, Strings.Inline7);
 
             // Set the notify icon based on the detected adapters
             if (isSelected)
             {
-                this.notifyIcon1.Icon = global::Dorvodor.USBLink2.GUI.Properties.Resources.INLINE7_Selected;
+                this.notifyIcon1.Icon = Resources.INLINE7_Selected;
                 // The name is cut to 32 characters first, so the serial number and address still
                 // have room. The whole tooltip is then cut to 63, the most NotifyIcon.Text
                 // accepts.
@@ -371,13 +371,13 @@ namespace Dorvodor.USBLink2.GUI
             }
             else if (isDetected)
             {
-                this.notifyIcon1.Icon = global::Dorvodor.USBLink2.GUI.Properties.Resources.INLINE7_Default;
-                this.notifyIcon1.Text = this.GetLimitedString(icon16Wvls, 63);
+                this.notifyIcon1.Icon = Resources.INLINE7_Default;
+                this.notifyIcon1.Text = this.GetLimitedString(tooltipWvls, 63);
             }
             else
             {
-                this.notifyIcon1.Icon = global::Dorvodor.USBLink2.GUI.Properties.Resources.INLINE7_Dimmed;
-                this.notifyIcon1.Text = this.GetLimitedString(icon16NoWvls, 63);
+                this.notifyIcon1.Icon = Resources.INLINE7_Dimmed;
+                this.notifyIcon1.Text = this.GetLimitedString(tooltipNoWvls, 63);
             }
         }
 
@@ -491,7 +491,7 @@ namespace Dorvodor.USBLink2.GUI
         /// <summary>
         /// The <see cref="SystemEvents.SessionEnded"/> event handler for shutdown
         /// </summary>
-        private void SystemEvents_SessionEnded(object sender, Microsoft.Win32.SessionEndedEventArgs e)
+        private void SystemEvents_SessionEnded(object sender, SessionEndedEventArgs e)
         {
             this.ExitApplication();
         }
