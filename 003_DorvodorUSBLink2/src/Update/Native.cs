@@ -102,9 +102,9 @@ namespace Dorvodor.USBLink2.Update
             // Windows returns 0xFFFFFFFF when no session is attached to the physical console, for
             // example while one is being attached or detached.
             uint dwSessionId = (uint)WTSGetActiveConsoleSessionId();
-            if (dwSessionId == 0xFFFFffff)
+            if (dwSessionId == 0xFFFFFFFF)
             {
-                myEventLog.WriteEntry(String.Format("Dorvodor USB-Link 2 update service : Failed to get the session id"), EventLogEntryType.Error);
+                myEventLog.WriteEntry("Dorvodor USB-Link 2 update service : Failed to get the session id", EventLogEntryType.Error);
                 return false;
             }
 
@@ -141,8 +141,7 @@ namespace Dorvodor.USBLink2.Update
                     "ProcessPart");
 
 
-                // 0x00000400 | 0x00000010 = 0x410, which is CREATE_UNICODE_ENVIRONMENT plus
-                // CREATE_NEW_CONSOLE as listed in CreationFlags. No handles are inherited.
+                // A Unicode environment block and a new console. No handles are inherited.
                 bResult = CreateProcessAsUser(
                     hUserToken, //account must have local login to the system etc.
                     USBLink2DrvUpdSvc.UserAgentApp, //path to process, could be null
@@ -150,7 +149,7 @@ namespace Dorvodor.USBLink2.Update
                     ref processAttributes,
                     ref threadAttributes,
                     false,
-                    0x00000400 | 0x00000010,
+                    (uint)(CreationFlags.CREATE_UNICODE_ENVIRONMENT | CreationFlags.CREATE_NEW_CONSOLE),
                     IntPtr.Zero, //pointer to the environment block - null indicates we will use service process one.
                     null,    // Current Working Directory  
                     ref startInfo,

@@ -82,7 +82,7 @@ namespace Dorvodor.USBLink2.Update
                 myEventLog.WriteEntry((myEventLog.Source + " => " + "Service " + ServiceName + " installed successfully"));
                 // The key name must match the ServiceName given to the installer above. A missing
                 // key yields null, GetValue then throws, and the outer catch logs it.
-                RegistryKey sysKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\" + String.Format("{0}{1}", ServiceName, InstanceID), true);
+                RegistryKey sysKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\" + String.Format("{0}{1}", ServiceName, InstanceID), true);
                 try
                 {
                     object objValue = sysKey.GetValue("ImagePath");
@@ -125,26 +125,26 @@ namespace Dorvodor.USBLink2.Update
 
             ListDictionary state = new ListDictionary();
 
-            ServiceController USBLink2DrvUpdSvc = new ServiceController(String.Format("{0}{1}", ServiceName, InstanceID));
+            ServiceController service = new ServiceController(String.Format("{0}{1}", ServiceName, InstanceID));
 
-            if (USBLink2DrvUpdSvc != null)
+            if (service != null)
             {
                 try
                 {
-                    string status = USBLink2DrvUpdSvc.Status.ToString();
+                    string status = service.Status.ToString();
 
-                    if (USBLink2DrvUpdSvc.Status == ServiceControllerStatus.Running)
+                    if (service.Status == ServiceControllerStatus.Running)
                     {
                         myEventLog.WriteEntry((myEventLog.Source + " => " + "is in Running State. Attempting to stop"));
-                        USBLink2DrvUpdSvc.Stop();
+                        service.Stop();
 
                         // Polls with no delay between checks and returns only once the service
                         // reports Stopped. The string compared is the enum name produced by
                         // ToString.
                         while (status != "Stopped")
                         {
-                            USBLink2DrvUpdSvc.Refresh();
-                            status = USBLink2DrvUpdSvc.Status.ToString();
+                            service.Refresh();
+                            status = service.Status.ToString();
                         }
                     }
                 }
@@ -152,7 +152,7 @@ namespace Dorvodor.USBLink2.Update
                 {
                     myEventLog.WriteEntry((myEventLog.Source + " => " + "Stopping service in uninstall threw exception " + ex.Message));
                 }
-                USBLink2DrvUpdSvc.Close();
+                service.Close();
             }
             try
             {

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.ServiceProcess;
 using System.Runtime.InteropServices;
 
@@ -67,15 +69,15 @@ namespace Dorvodor.USBLink2.Update
     /// </summary>
     public class USBLink2DrvUpdSvc : ServiceBase
     {
-        public static string UserAgentApp = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dorvodor.USBLink2.GUI.exe");
+        public static string UserAgentApp = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dorvodor.USBLink2.GUI.exe");
         public static string UserAgentArgs = null;
-        private System.Diagnostics.EventLog myEventLog;
+        private EventLog myEventLog;
         private PROCESS_INFORMATION processInfo;
 
         public USBLink2DrvUpdSvc()
         {
             ServiceName = "Inline7DrvUpdSvc";
-            myEventLog = new System.Diagnostics.EventLog();
+            myEventLog = new EventLog();
             myEventLog.Source = "Torlalor.Inline7.UpdateService";
         }
 
