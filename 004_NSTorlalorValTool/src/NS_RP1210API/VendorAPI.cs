@@ -73,7 +73,7 @@ namespace NS_RP1210API
 
         protected delegate short RP1210_ReadDetailedVersion_Delegate(
             short sClientID,
-            StringBuilder strAPIVersion, StringBuilder strDLLVerison, StringBuilder strFWVersion);
+            StringBuilder strAPIVersion, StringBuilder strDLLVersion, StringBuilder strFWVersion);
         protected RP1210_ReadDetailedVersion_Delegate m_RP1210_ReadDetailedVersion = null;
 
 		#endregion
@@ -408,7 +408,7 @@ namespace NS_RP1210API
                     {
                         StringBuilder l_strValue = new StringBuilder();
                         // True is written as "0" and false as "1", which matches how
-                        // ReadDatafromDebugIni parses DebugRxFilter.
+                        // ReadDataFromDebugIni parses DebugRxFilter.
                         l_strValue.Append(m_bLogZeroByteMessages ? "0" : "1");
                         FileInfo l_Info = new FileInfo(DebugIniPath);
                         l_Info.IsReadOnly = false;
@@ -473,7 +473,7 @@ namespace NS_RP1210API
             ReadDataFromVendorIni();
             // This must run after ReadDataFromVendorIni, because DebugIniPath depends on the
             // DebugIni key read there.
-            ReadDatafromDebugIni();
+            ReadDataFromDebugIni();
 
             // Get the vendor name from the Ini file
             StringBuilder l_cStr = new StringBuilder(INI_BUFFER_SIZE);
@@ -1132,7 +1132,7 @@ namespace NS_RP1210API
         /// <summary>
         /// Read data from the vendor Debug.INI file.
         /// </summary>
-        private void ReadDatafromDebugIni()
+        private void ReadDataFromDebugIni()
         {
             StringBuilder l_cStr = new StringBuilder(INI_BUFFER_SIZE);
 
@@ -1642,10 +1642,10 @@ namespace NS_RP1210API
         /// </summary>
         /// <param name="sClientID">The Client ID returned from a RP1210_Connect.</param>
         /// <param name="strAPIVersion">The RP1210_APIVersion in the format of Major.Minor.Release.Build</param>
-        /// <param name="strDLLVerison">The RP1210_DLLVersion in the format of Major.Minor.Release.Build</param>
+        /// <param name="strDLLVersion">The RP1210_DLLVersion in the format of Major.Minor.Release.Build</param>
         /// <param name="strFWVersion">The RP1210_FWVersion in the format of Version</param>
         /// <returns>Returns 0 on success. A negative number indicates an error.</returns>
-        public short RP1210_ReadDetailedVersion(short sClientID, StringBuilder strAPIVersion, StringBuilder strDLLVerison, StringBuilder strFWVersion)
+        public short RP1210_ReadDetailedVersion(short sClientID, StringBuilder strAPIVersion, StringBuilder strDLLVersion, StringBuilder strFWVersion)
         {
             short sResult = 0;
 
@@ -1655,7 +1655,7 @@ namespace NS_RP1210API
             // throwing.
             if (m_RP1210_ReadDetailedVersion != null)
             {
-                    sResult = m_RP1210_ReadDetailedVersion(sClientID, strAPIVersion, strDLLVerison, strFWVersion);
+                    sResult = m_RP1210_ReadDetailedVersion(sClientID, strAPIVersion, strDLLVersion, strFWVersion);
             }
             else
                     sResult = (short)RP1210ErrorCodes.API_FUNCTION_NOT_FOUND;

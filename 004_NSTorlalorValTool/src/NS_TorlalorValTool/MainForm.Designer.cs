@@ -196,7 +196,7 @@ namespace NS_TorlalorValTool
          this.lbDevices.FormattingEnabled = true;
          resources.ApplyResources(this.lbDevices, "lbDevices");
          this.lbDevices.Name = "lbDevices";
-         this.lbDevices.SelectedIndexChanged += new System.EventHandler(this.m_lDevices_SelectedIndexChanged);
+         this.lbDevices.SelectedIndexChanged += new System.EventHandler(this.lbDevices_SelectedIndexChanged);
          // 
          // lbProtocols
          // 
@@ -212,7 +212,7 @@ namespace NS_TorlalorValTool
          this.m_lbDrivers.FormattingEnabled = true;
          resources.ApplyResources(this.m_lbDrivers, "m_lbDrivers");
          this.m_lbDrivers.Name = "m_lbDrivers";
-         this.m_lbDrivers.SelectedIndexChanged += new System.EventHandler(this.lbDriver_SelectedIndexChanged);
+         this.m_lbDrivers.SelectedIndexChanged += new System.EventHandler(this.m_lbDrivers_SelectedIndexChanged);
          // 
          // label4
          // 

@@ -1958,7 +1958,7 @@ namespace NS_TorlalorValTool
 
          if (!string.IsNullOrEmpty(this.m_sVendorFile))
          {
-            // Setting SelectedItem fires lbDriver_SelectedIndexChanged, which refills the device
+            // Setting SelectedItem fires m_lbDrivers_SelectedIndexChanged, which refills the device
             // and protocol lists before the constructor restores them again.
             foreach (VendorAPI vendor in this.m_lbDrivers.Items)
             {
@@ -2034,7 +2034,7 @@ namespace NS_TorlalorValTool
          return configItems[1].Value;
       }
 
-      private void m_lDevices_SelectedIndexChanged(object sender, EventArgs e)
+      private void lbDevices_SelectedIndexChanged(object sender, EventArgs e)
       {
          this.m_sDevice = ((Device)this.lbDevices.SelectedItem).DeviceID.ToString();
          this.lbProtocols.Items.Clear();
@@ -2051,7 +2051,7 @@ namespace NS_TorlalorValTool
          }
       }
 
-      private void lbDriver_SelectedIndexChanged(object sender, EventArgs e)
+      private void m_lbDrivers_SelectedIndexChanged(object sender, EventArgs e)
       {
          int vendorIndex = this.m_lbDrivers.SelectedIndex;
          m_vendor = m_RP1210API.Vendors[vendorIndex];
