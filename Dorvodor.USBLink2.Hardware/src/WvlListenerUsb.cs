@@ -342,7 +342,7 @@ namespace Dorvodor.USBLink2.Hardware
 						status = Rp1210Api64Bit.RP1210_GetHardwareStatus(clientID, returnVal, (short)returnVal.Length, 0);
 					}
 
-					// Status 148 ends the loop entirely; Stop still ends the broadcast listener
+					// ERR_CLIENT_DISCONNECTED ends the loop entirely; Stop still ends the broadcast listener
 					// and lets Start begin polling again.
 					if(status == (short)RP1210_ERROR_CODES.ERR_CLIENT_DISCONNECTED)
 					{
@@ -400,7 +400,7 @@ namespace Dorvodor.USBLink2.Hardware
 						status = Rp1210Api64Bit.RP1210_GetHardwareStatus(clientID, returnVal, (short)returnVal.Length, 1);
 					}
 
-					// Setting the ID to 128 sends the next loop pass into the reconnect branch
+					// Setting the ID to ERR_DLL_NOT_INITIALIZED sends the next loop pass into the reconnect branch
 					// above.
 					if(status == (short)RP1210_ERROR_CODES.ERR_DLL_NOT_INITIALIZED)
 					{
